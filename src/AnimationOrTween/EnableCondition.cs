@@ -1,0 +1,16 @@
+namespace AnimationOrTween
+{
+	/// <summary>
+	/// What to do if the tween is set to "!enabled".
+	/// </summary>
+
+	public enum EnableCondition : int
+	{
+		/// <summary>
+		/// Values are fixed explicitly, so renaming members leaves stored numbers unchanged.
+		/// </summary>
+		DoNothing = 0,
+		EnableThenPlay = 1,
+		IgnoreDisabledState = 2,
+	}
+}

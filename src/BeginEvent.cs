@@ -1,0 +1,4 @@
+/// <summary>
+/// Takes no arguments, so handlers get no sender or score.
+/// </summary>
+public delegate void BeginEvent();

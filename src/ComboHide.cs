@@ -1,0 +1,4 @@
+/// <summary>
+/// Takes no arguments, so handlers cannot tell which combo ended.
+/// </summary>
+public delegate void ComboHide();
