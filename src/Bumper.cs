@@ -19,7 +19,7 @@ public class Bumper : Item {
 		BaseInit();
 		string[] extras = extra.Split('-');
 		time = float.Parse(extras[0]);
-		count = float.Parse(extras[0]);
+		count = float.Parse(extras[1]);
 	}
 	
 	protected override void PickUpitem() {

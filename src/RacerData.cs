@@ -64,10 +64,11 @@ public class RacerData : IComparable<RacerData>
 	/// </summary>
 	public enum RacerState
 	{
-		Tryout=0,
+		Prepare=0,
 		Lock=1,
 		UnLock=2,
 		Own=3,
+		None=4,
 
 
 	}

@@ -48,7 +48,7 @@ public class RadarTrigger : MonoBehaviour
     {
         // Lane flags are only refreshed while the car is idle, so they keep their last value
         // during a manoeuvre.
-        if (car.ViceAction == ViceAction.Idle)
+        if (car.ViceAction == Action.Null)
         {
             if (dir == Direction.Front)
             {

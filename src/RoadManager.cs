@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-public delegate void LevelChangeEvent(bool isChange, LevelType lt);
 
 public class RoadManager:MonoBehaviour
 {
