@@ -1,0 +1,172 @@
+// The example that does the Unity player's part and no more: it starts the game at the splash
+// scene on the engine stand-in and reads typed commands that do the device's part (frames, touches,
+// keys, backgrounding) and show what a screen shows. Type "help" for the commands.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+
+public static class Host
+{
+	public const string Help = @"Commands:
+  run N                  run N frames of 1/60 s (60 = one second)
+  click PATH             tap a widget, e.g. click MainUI/Main/Buttons/RaceStart
+  doubleclick PATH       double-tap a widget
+  press PATH / release PATH   hold a widget down / let it go (the race's Left and Right)
+  drag PATH DX [DY]      drag across a widget and let go
+  select PATH VALUE      choose VALUE in a popup list
+  key Escape|Menu|Home   press a device key (runs one frame)
+  pause / resume         send the app to the background / bring it back
+  show [PATH]            what the screen shows under PATH: labels, sprites, buttons
+  gui / guiclick TEXT    what OnGUI drew / tap an OnGUI button
+  scene                  the scene that is open
+  quit";
+
+	/// <summary>A new player on the splash scene, with a seeded Random.</summary>
+	public static void Start(int seed)
+	{
+		Engine.Reset(seed);
+		Scenes.Register();
+		Engine.LoadScene("PreLoad");
+	}
+
+	public static void Run(int frames) { Engine.Frames(frames); }
+
+	/// <summary>The active object at a path of names from a root object, or null; nothing is made.</summary>
+	public static GameObject Find(string path)
+	{
+		string[] parts = path.Split('/');
+		foreach (GameObject go in Engine.AllObjects())
+		{
+			if (go.transform.parent != null || go.name != parts[0] || !go.activeInHierarchy) continue;
+			Transform t = go.transform;
+			for (int i = 1; i < parts.Length && t != null; i++)
+			{
+				Transform next = null;
+				for (int c = 0; c < t.childCount; c++)
+					if (t.GetChild(c).name == parts[i] && t.GetChild(c).gameObject.activeInHierarchy) next = t.GetChild(c);
+				t = next;
+			}
+			if (t != null) return t.gameObject;
+		}
+		return null;
+	}
+
+	static UIEventListener Widget(string path)
+	{
+		GameObject go = Find(path);
+		if (go == null) throw new ArgumentException("no active widget at " + path);
+		return UIEventListener.Get(go);
+	}
+
+	public static void Click(string path)
+	{
+		UIEventListener w = Widget(path);
+		if (w.onClick != null) Engine.Guard(() => w.onClick(w.gameObject));
+	}
+
+	public static void DoubleClick(string path)
+	{
+		UIEventListener w = Widget(path);
+		if (w.onDoubleClick != null) Engine.Guard(() => w.onDoubleClick(w.gameObject));
+	}
+
+	public static void Press(string path, bool down)
+	{
+		UIEventListener w = Widget(path);
+		if (w.onPress != null) Engine.Guard(() => w.onPress(w.gameObject, down));
+	}
+
+	public static void Drag(string path, float dx, float dy)
+	{
+		UIEventListener w = Widget(path);
+		if (w.onDrag != null) Engine.Guard(() => w.onDrag(w.gameObject, new Vector2(dx, dy)));
+		if (w.onDragOut != null) Engine.Guard(() => w.onDragOut(w.gameObject));
+	}
+
+	public static void Select(string path, string value)
+	{
+		GameObject go = Find(path);
+		if (go == null) throw new ArgumentException("no active widget at " + path);
+		Engine.Guard(() => go.GetComponent<UIPopupList>().value = value);
+	}
+
+	public static void Key(KeyCode key)
+	{
+		Engine.PressKey(key);
+		Engine.Frame();
+	}
+
+	public static void Background(bool paused) { Engine.ApplicationPause(paused); }
+
+	/// <summary>Each active label's text, sprite's name and fill, and button under the path.</summary>
+	public static string Show(string path)
+	{
+		StringBuilder sb = new StringBuilder();
+		foreach (GameObject go in Engine.AllObjects())
+		{
+			if (!go.activeInHierarchy) continue;
+			string at = PathOf(go.transform);
+			if (path != null && at != path && !at.StartsWith(path + "/")) continue;
+			List<string> parts = new List<string>();
+			foreach (UILabel label in go.GetComponentsInChildren<UILabel>())
+				if (label.gameObject == go) parts.Add("\"" + label.text + "\"");
+			foreach (UISprite sprite in go.GetComponentsInChildren<UISprite>())
+				if (sprite.gameObject == go && (sprite.spriteName != "" || sprite.fillAmount < 1))
+					parts.Add("[" + sprite.spriteName + (sprite.fillAmount < 1 ? " " + (sprite.fillAmount * 100).ToString("f0", CultureInfo.InvariantCulture) + "%" : "") + "]");
+			foreach (UIEventListener w in go.GetComponentsInChildren<UIEventListener>())
+				if (w.gameObject == go && (w.onClick != null || w.onPress != null || w.onDrag != null)) parts.Add("(button)");
+			if (parts.Count > 0) sb.Append(at).Append(' ').Append(string.Join(" ", parts)).Append('\n');
+		}
+		return sb.ToString();
+	}
+
+	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+
+	/// <summary>Carries out one typed command; false when the host should stop.</summary>
+	public static bool Execute(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return true;
+		string arg = words.Length > 1 ? words[1] : null;
+		try
+		{
+			switch (words[0])
+			{
+				case "run": Run(int.Parse(arg)); break;
+				case "click": Click(arg); break;
+				case "doubleclick": DoubleClick(arg); break;
+				case "press": Press(arg, true); break;
+				case "release": Press(arg, false); break;
+				case "drag":
+					string[] d = words[2].Split(' ');
+					Drag(arg, float.Parse(d[0], CultureInfo.InvariantCulture), d.Length > 1 ? float.Parse(d[1], CultureInfo.InvariantCulture) : 0);
+					break;
+				case "select": Select(arg, words[2]); break;
+				case "key": Key((KeyCode)Enum.Parse(typeof(KeyCode), arg)); break;
+				case "pause": Background(true); break;
+				case "resume": Background(false); break;
+				case "show": Console.Write(Show(arg)); break;
+				case "gui": Console.WriteLine(string.Join("\n", Engine.Gui)); break;
+				case "guiclick": Engine.ClickGui(line.Trim().Substring(9)); Engine.Frame(); break;
+				case "scene": Console.WriteLine(Engine.LoadedScene); break;
+				case "quit": return false;
+				default: Console.WriteLine(Help); break;
+			}
+		}
+		catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+		{
+			Console.WriteLine(e.Message);
+		}
+		return !Engine.QuitRequested;
+	}
+
+	public static void Main()
+	{
+		Start(1);
+		Console.WriteLine("Game started at the splash scene. Type \"help\" for the commands.");
+		string line;
+		while ((line = Console.ReadLine()) != null && Execute(line)) { }
+	}
+}
