@@ -92,8 +92,8 @@ public class RacerManager : MonoBehaviour
         RacerData racer = GetRacer(id, Racers);
         BuyResult result = null;
         Data.UserInfo u = Data.UsersInfo;
-        // Lock and None cars are bought with trophies, UnLock cars with coins.
-        if (racer.State == RacerData.RacerState.Lock || racer.State == RacerData.RacerState.None)
+        // Lock, Prepare and None cars are bought with trophies, UnLock cars with coins.
+        if (racer.State == RacerData.RacerState.Lock || racer.State == RacerData.RacerState.Prepare || racer.State == RacerData.RacerState.None)
         {
             result = CostToken(racer.Token);
         }
