@@ -325,14 +325,14 @@ public class TaskManager : MonoBehaviour
     /// <param name="TasksExc">刷新结果任务</param>
     public static void FreshTask(Data.TaskInfo taskInfo, Task[] TasksAll, Task[] TasksExc)
     {
-        // Claimed tasks stay, and their indices and types are reserved so replacements never
-        // duplicate them.
+        // Finished tasks, claimed or not, stay, and their indices and types are reserved so
+        // replacements never duplicate them.
         List<int> flag = new List<int>();
         List<TaskType> flagType = new List<TaskType>();
         for (int i = 0; i < TaskCount; i++)
         {
             Task task = TasksExc[i];
-            if (task.isReceive)
+            if (task.isFinish)
             {
                 for (int j = 0, len = TasksAll.Length; j < len; j++)
                 {
