@@ -83,6 +83,7 @@ public class Player : MonoBehaviour {
 		}
 		if(triggerBomb && bsState != null){
 			bsState.endState();
+			states.Remove(bsState);
 			triggerBomb = false;
 		}
 		return triggerBomb;
