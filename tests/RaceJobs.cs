@@ -301,17 +301,22 @@ public class RaceJobs
 	public void PauseContinueBackgroundRestartAndExit()
 	{
 		Play.ToRace();
+		AudioSource motor = System.Array.Find(Host.Find("AudioManager").GetComponentsInChildren<AudioSource>(), s => s.clip == ResourceManager.SS_Motor);
+		Assert.True(motor.isPlaying);
+		Assert.Equal(C.speed / 100, motor.pitch, 3);
 		Host.Click(Main + "Buttons/Pause");
 		float z = P.z;
 		Host.Run(30);
 		Assert.Equal(0, Time.timeScale);
 		Assert.Equal(z, P.z);
+		Assert.False(motor.isPlaying);
 		Host.Click(Main + "Menu/MenuBtn/Continue");
 		Assert.False(Play.Shown(Main + "Menu"));
 		Assert.True(Play.Shown(Main + "Countdown"));
 		Host.Run(250);
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(P.z > z);
+		Assert.True(motor.isPlaying);
 		Host.Background(true);
 		Assert.Equal(0, Time.timeScale);
 		Host.Click(Main + "Menu/MenuBtn/Reset");

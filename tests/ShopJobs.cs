@@ -146,10 +146,13 @@ public class ShopJobs
 	public void OptionsSwitchAndSaveAndLanguageChangeReloads()
 	{
 		Play.ToMenu();
-		Go("Rank/Buttons/Setting");
+		Host.Click("MainUI/Main/Rank/Buttons/Setting");
+		Assert.Contains(Sounds(), s => s.isPlaying);
+		Host.Run(30);
 		Go("Option/BGM/Off");
 		Go("Option/Sound/Off");
-		Go("Option/Shadow/On");
+		Host.Click("MainUI/Main/Option/Shadow/On");
+		Assert.DoesNotContain(Sounds(), s => s.isPlaying);
 		Assert.Equal(1f, Alpha("Option/BGM/Off"));
 		Assert.Equal(0.01f, Alpha("Option/BGM/On"));
 		Assert.Equal(1f, Alpha("Option/Shadow/On"));
@@ -351,6 +354,8 @@ public class ShopJobs
 			Assert.Equal(d.Select(t => t.ID), Data.TaskDayInfo.IDs);
 		}
 	}
+
+	static AudioSource[] Sounds() { return Host.Find("AudioManager").GetComponentsInChildren<AudioSource>(); }
 
 	static void Go(string path)
 	{
