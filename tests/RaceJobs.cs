@@ -33,6 +33,9 @@ public class RaceJobs
 		for (int i = 0; i < frames && !done(); i++) Host.Run(1);
 	}
 
+	/// <summary>The road pieces in the scene.</summary>
+	static GameObject[] Pieces() { return Engine.AllObjects().Where(go => go.layer == LayerMask.NameToLayer("Ground") && go.transform.parent == null).ToArray(); }
+
 	static string Hud() { return Host.Show(Main + "HUD"); }
 
 	/// <summary>Into a race from the menu with no tutorial, two of each item ID given in stock.</summary>
@@ -76,6 +79,11 @@ public class RaceJobs
 		Assert.Equal(C.MPH.ToString(), Play.Digits(Main + "Oil/Number"));
 		Assert.InRange(Me.score - score, (int)(P.z - z - 6) * 20, (int)(P.z - z + 6) * 20);
 		Assert.Equal(Me.score.ToString(), Play.Text(Main + "Score/Score"));
+		Host.Run(900);
+		// Laid ahead piece by piece from z -100 on, and pieces left behind reused: far fewer in the scene than laid.
+		float farthest = Pieces().Max(p => p.transform.position.z);
+		Assert.True(farthest >= P.z + 300);
+		Assert.InRange(Pieces().Length, 1, (farthest + 100) / 50 / 2);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -365,6 +373,7 @@ public class RaceJobs
 		RunUntil(() => C.MainAction == Action.Brake);
 		RunUntil(() => Play.Shown(Main + "Stats"));
 		Assert.Equal(0, C.speed);
+		Assert.Empty(Pieces());
 		int score = Me.score, final = (int)(score + score * 0.1f);
 		Host.Run(90);
 		Assert.InRange(int.Parse(Play.Digits(Main + "Stats/Score")), 1, score - 1);
