@@ -87,7 +87,7 @@ namespace UnityEngine
 				if (!kept.Contains(go) && go.activeInHierarchy) Activate(go, true);
 		}
 
-		internal static AsyncOperation RequestLoad(string name, bool async)
+		internal static AsyncOperation RequestLoad(string name)
 		{
 			pendingLoad = new AsyncOperation(name);
 			return pendingLoad;

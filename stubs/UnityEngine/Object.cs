@@ -16,8 +16,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 
-		public int GetInstanceID() { return id; }
-
 		public static bool operator ==(Object a, Object b)
 		{
 			bool aNull = a is null || a.destroyed, bNull = b is null || b.destroyed;
@@ -45,8 +43,6 @@ namespace UnityEngine
 			t.rotation = rotation;
 			return clone;
 		}
-
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original); }
 
 		public static void Destroy(Object obj) { Destroy(obj, 0); }
 
@@ -175,8 +171,6 @@ namespace UnityEngine
 				if (go.tag == tag && go.activeInHierarchy) return go;
 			return null;
 		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 	}
 
 	public class Component : Object
@@ -214,8 +208,6 @@ namespace UnityEngine
 				if (gameObject != null && gameObject.InScene && gameObject.activeInHierarchy) Engine.EnabledChanged(this, value);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return enabledFlag && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -233,11 +225,9 @@ namespace UnityEngine
 		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
 
 		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
-	public sealed class Transform : Component, System.Collections.IEnumerable
+	public sealed class Transform : Component
 	{
 		internal Transform parentT;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -248,7 +238,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
 		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
-		public Vector3 localEulerAngles { get { return localRot.eulerAngles; } set { localRot = Quaternion.Euler(value); } }
 
 		public Vector3 lossyScale { get { return parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl); } }
 
@@ -265,10 +254,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 
@@ -348,7 +333,5 @@ namespace UnityEngine
 		}
 
 		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z), relativeTo); }
-
-		public System.Collections.IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 	}
 }

@@ -129,8 +129,6 @@ namespace UnityEngine
 		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Ground", "Racer", "Vehicle", "SportCar", "NGUI" };
 
 		public static int NameToLayer(string layerName) { return Array.IndexOf(names, layerName); }
-
-		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] : ""; }
 	}
 
 	public static class Physics

@@ -9,14 +9,13 @@ namespace UnityEngine
 {
 	public enum Space { World, Self }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum RuntimePlatform { WindowsEditor, WindowsPlayer, LinuxPlayer, IPhonePlayer, Android }
-	public enum KeyCode { None, Escape, Menu, Home, Space, Return, Backspace }
+	public enum RuntimePlatform { Android }
+	public enum KeyCode { None, Escape, Menu, Home }
 	public enum LightShadows { None, Hard, Soft }
 
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class Time
@@ -26,7 +25,6 @@ namespace UnityEngine
 		public static float time { get { return Engine.inFixed ? Engine.fixedTime : Engine.time; } }
 		public static float realtimeSinceStartup { get { return Engine.unscaledTime; } }
 		public static float fixedDeltaTime = 0.02f;
-		public static int frameCount { get { return Engine.frameCount; } }
 
 		/// <summary>0 freezes play: no fixed steps, no scaled time, no invokes.</summary>
 		public static float timeScale { get { return Engine.timeScale; } set { Engine.timeScale = value; } }
@@ -50,9 +48,9 @@ namespace UnityEngine
 		public static string loadedLevelName { get { return Engine.loadedLevel; } }
 
 		/// <summary>The scene switches at the end of the frame.</summary>
-		public static void LoadLevel(string name) { Engine.RequestLoad(name, false); }
+		public static void LoadLevel(string name) { Engine.RequestLoad(name); }
 
-		public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestLoad(name, true); }
+		public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestLoad(name); }
 
 		public static void Quit()
 		{
@@ -106,8 +104,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Log.WriteLine(message); }
-		public static void LogWarning(object message) { Engine.Log.WriteLine("Warning: " + message); }
-		public static void LogError(object message) { Engine.Log.WriteLine("Error: " + message); }
 	}
 
 	public class Camera : Behaviour
@@ -148,8 +144,6 @@ namespace UnityEngine
 	{
 		public Color color = Color.white;
 		public Vector2 mainTextureOffset;
-		public Material() { }
-		public Material(Material source) { name = source.name; color = source.color; }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { mainTextureOffset = offset; }
 	}
 
@@ -190,8 +184,6 @@ namespace UnityEngine
 		public float pitch = 1, volume = 1;
 		bool playing, paused;
 		float startTime, shotEnd;
-		/// <summary>The clip of the last one-shot.</summary>
-		public AudioClip lastShot;
 
 		public bool isPlaying
 		{
@@ -210,11 +202,8 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip shot)
 		{
 			if (shot == null) return;
-			lastShot = shot;
 			shotEnd = Math.Max(shotEnd, Time.realtimeSinceStartup + shot.length);
 		}
-
-		public bool isPaused { get { return playing && paused; } }
 	}
 
 	/// <summary>Immediate-mode GUI: what is drawn is recorded in Engine.Gui for the host.</summary>
