@@ -64,7 +64,7 @@ public static class Scenes
 		foreach (string popup in new[] { "Prompt", "Option", "SignIn", "Rank/RankReward" })
 			main.Find(popup).gameObject.SetActive(false);
 		Transform indexes = main.Find("Display/RacerIndex");
-		for (int i = 0, n = Bases(); i < n; i++) indexes.Find("Index" + i);
+		for (int i = 0; i < RacerManager.Racers.Length; i++) indexes.Find("Index" + i);
 		foreach (string bars in new[] { "Acceleration", "MaxSpeed", "Oil" })
 			for (int i = 1; i <= 10; i++) main.Find("CarLvUp/" + bars + "/BarBg/Bar" + i);
 
@@ -99,14 +99,6 @@ public static class Scenes
 	}
 
 	static GameObject Root(string name) { return new GameObject(name); }
-
-	static int Bases()
-	{
-		int n = 0;
-		foreach (RacerData car in Persistence.LoadRacers())
-			if (car.PreID == 0) n++;
-		return n;
-	}
 
 	#region Assets
 
