@@ -159,20 +159,20 @@ namespace UnityEngine
 
 		internal static void Step(float dt)
 		{
-			List<Body> bodies = new List<Body>();
-			foreach (GameObject go in Engine.AllObjects())
-			{
-				if (!go.activeInHierarchy) continue;
-				foreach (Component c in go.components.ToArray())
-					if (c is Rigidbody rb && !rb.destroyed) rb.Move(dt);
-			}
+			List<Rigidbody> moving = new List<Rigidbody>();
+			List<Collider> colliders = new List<Collider>();
 			foreach (GameObject go in Engine.AllObjects())
 			{
 				if (!go.activeInHierarchy) continue;
 				foreach (Component c in go.components)
-					if (c is Collider col && col.enabled && !col.destroyed)
-						bodies.Add(new Body { collider = col, rigidbody = col.attachedRigidbody, bounds = col.WorldBounds });
+				{
+					if (c.destroyed) continue;
+					if (c is Rigidbody rb) moving.Add(rb);
+					else if (c is Collider col && col.enabled) colliders.Add(col);
+				}
 			}
+			foreach (Rigidbody rb in moving) rb.Move(dt);
+			List<Body> bodies = colliders.ConvertAll(col => new Body { collider = col, rigidbody = col.attachedRigidbody, bounds = col.WorldBounds });
 			bodies.Sort((a, b) => a.bounds.min.z.CompareTo(b.bounds.min.z));
 			Dictionary<long, KeyValuePair<Collider, Collider>> now = new Dictionary<long, KeyValuePair<Collider, Collider>>();
 			for (int i = 0; i < bodies.Count; i++)
