@@ -126,6 +126,7 @@ public class Racer : MonoBehaviour
 		// HitDamp ≈ 0.13*0.6+0.3 ≈ 0.38.
 		float Ratio = (mass - MinMass) / (MaxMass - MinMass);
 		HitDamp = Ratio * PreSpeed + 0.3f;
+		if (Normal != null) Normal.HitDamp = Desert.HitDamp = HitDamp;
 	}
 
 	/// <summary>

@@ -263,6 +263,7 @@ public class RaceJobs
 		Assert.Equal(15, ComboTrigger.ComboDistance);
 		Assert.Equal(10, ItemManager.ScoreCoeff);
 		Host.Run(150);
+		Assert.Equal(0.51f, C.racer.HitDamp, 2); // the weight boost outlasts the first road contact
 		Assert.False(Play.Shown(Main + "Buttons"));
 		Host.Run(60);
 		Host.Click(Main + "Buttons/BeginItem");
@@ -369,6 +370,7 @@ public class RaceJobs
 	{
 		Race(260, 6);
 		Put("Gold", P.x, 10);
+		ResourceManager.SU_Cheer2.length = 60; // still heard after the count if the new best played it
 		int gold = Data.UsersInfo.Gold, played = TaskManager.Tasks.Concat(TaskManager.TasksDay).Where(t => t is PlayTime).Sum(t => t.count);
 		RunUntil(() => C.MainAction == Action.Brake);
 		RunUntil(() => Play.Shown(Main + "Stats"));
@@ -379,6 +381,7 @@ public class RaceJobs
 		Assert.InRange(int.Parse(Play.Digits(Main + "Stats/Score")), 1, score - 1);
 		Host.Run(600);
 		Assert.Equal(final.ToString(), Play.Digits(Main + "Stats/Score"));
+		Assert.True(Host.Find("AudioManager").GetComponent<AudioSource>().isPlaying);
 		Assert.True(Me.gold > 0);
 		Assert.Equal(Me.gold.ToString(), Play.Digits(Main + "Stats/Gold"));
 		Assert.Equal(final, Data.UsersInfo.HighScore);
