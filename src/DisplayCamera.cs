@@ -150,7 +150,7 @@ public class DisplayCamera : MonoBehaviour {
 		if ( Mathf.Abs ( DeltaAngle ) < 180 )
 			iTween.RotateTo ( Target.gameObject, new Vector3 ( 0, angle, 0 ), ChangeTime );
 		else
-			iTween.RotateAdd ( Target.gameObject, new Vector3 ( 0, angle, 0 ), ChangeTime );
+			iTween.RotateAdd ( Target.gameObject, new Vector3 ( 0, -DeltaAngle, 0 ), ChangeTime );
 		isAuto = true;
 	}
 

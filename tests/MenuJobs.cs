@@ -194,6 +194,10 @@ public class MenuJobs
 		yaw = DisplayCamera.Target.eulerAngles.y;
 		Host.Run(60);
 		Assert.Equal(10, Turned(yaw), 0);
+		yaw = DisplayCamera.Target.eulerAngles.y;
+		Host.Drag(Main + "Display/Display", 40, 0);
+		Host.Run(40);
+		Assert.Equal(120, Turned(yaw), 0); // a flick of 200° on top of the 40° drag
 
 		Click("Display/BtnNext", 40);
 		Assert.Equal(2, Data.RacersInfo.ID);
