@@ -140,12 +140,11 @@ public class AudioManager
 	}
 
 	/// <summary>
-	/// 停止所有声音（比赛结束）
+	/// 停止所有循环声音和PlayOnce音效（比赛结束）；Play的一次性音效（如结算时的欢呼）自然播完
 	/// </summary>
 	public static void StopAll()
 	{
 		Init();
-		OneShot.Stop();
 		foreach (AudioSource source in Loops) source.Stop();
 		foreach (AudioSource source in Onces) source.Stop();
 		Paused.Clear();

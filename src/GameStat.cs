@@ -71,16 +71,14 @@ public class GameStat{
 	}
 	
 	public void StatisticsGame(){
-		// Listeners run before the fields below are refreshed, so they see Score, Gold, Level and
-		// Mileage from the previous call, or zero on the first call.
-		if (StatsEvent != null)
-			StatsEvent(this);
 		Player player = Player.Self;
 		Score = player.score;
 		Gold = player.gold;
 		Level = RoadManager.Level;
 		// Forward distance is the z position truncated, e.g. 1234.9 gives 1234.
 		Mileage = (int)playerTran.position.z;
+		if (StatsEvent != null)
+			StatsEvent(this);
 		// Missions are updated only when TryoutID is 0.
 		if (RacerPoint.TryoutID == 0) {
 			List<Task> ts = new List<Task>();
