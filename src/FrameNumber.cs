@@ -42,9 +42,9 @@ public class FrameNumber : MonoBehaviour {
 	private void Update () {
 		TotalFrame++;
 		UpdateTime -= Time.deltaTime;
-		// Each frame adds its own rate. For example, 30 frames at 1/60 s with timeScale 1 add 60
-		// each, so Rate becomes 60.
-		TotalTime += ( Time.timeScale / Time.deltaTime );
+		// Each frame adds its own rate. For example, 30 frames at 1/60 s add 60 each, so Rate
+		// becomes 60.
+		TotalTime += ( 1 / Time.unscaledDeltaTime );
 		if ( UpdateTime <= 0 ) {
 			UpdateTime = UpdateInteval;
 			Rate = TotalTime / TotalFrame;
