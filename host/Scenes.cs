@@ -63,6 +63,8 @@ public static class Scenes
 		Transform main = ui.transform.Find("Main");
 		foreach (string popup in new[] { "Prompt", "Option", "SignIn", "Rank/RankReward" })
 			main.Find(popup).gameObject.SetActive(false);
+		// The language list's entries, as the inspector sets them: the names Internation shows.
+		main.Find("Option/Language/Option").GetComponent<UIPopupList>().items.AddRange(new[] { "中文", "English" });
 		Transform indexes = main.Find("Display/RacerIndex");
 		for (int i = 0; i < RacerManager.Racers.Length; i++) indexes.Find("Index" + i);
 		foreach (string bars in new[] { "Acceleration", "MaxSpeed", "Oil" })
@@ -176,6 +178,7 @@ public static class Scenes
 		Zone<SweeperTrigger>(go.transform, "Sweeper", new Vector3(10, 2, 8), new Vector3(0, 1, 2));
 		Zone<MagnetTrigger>(go.transform, "Magnet", new Vector3(16, 4, 30), new Vector3(0, 1, 6));
 		Zone<BumperTrigger>(go.transform, "Racer/Bone001/Bumper", new Vector3(2.4f, 1.2f, 4.4f), new Vector3(0, 0.5f, 0));
+		Zone<SweeperTrigger>(go.transform, "RepelField", new Vector3(10, 2, 10), new Vector3(0, 1, 0));
 		// The power-up objects start hidden, as Player.Init keeps them.
 		foreach (string power in new[] { "Sweeper", "Magnet", "Racer/Bone001/Bumper", "RepelField", "Turbo" })
 			go.transform.Find(power).gameObject.SetActive(false);

@@ -235,6 +235,20 @@ public class RaceJobs
 	}
 
 	[Fact]
+	public void RepelFieldBlowsAwayTheTrafficItMeets()
+	{
+		Play.ToRace();
+		Host.Run(120);
+		ItemManager.GetItem("RepelField").PickUp();
+		float speed = C.speed;
+		Vehicle car = Traffic(C.Way, 20);
+		RunUntil(() => car.MainAction != Action.Run, 300);
+		Assert.Equal(Action.Explode, car.MainAction);
+		Assert.True(C.speed >= speed);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void BumperConfiguredZeroDashTwoAbsorbsTwoHits()
 	{
 		Play.ToRace();

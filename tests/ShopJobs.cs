@@ -67,11 +67,12 @@ public class ShopJobs
 		Play.ToMenu();
 		Go("Buttons/Race");
 		string item = "Shop/Items/ScrollView/ShopItem(Clone)/";
-		Assert.Equal("500", Text(item + "Price"));
+		Assert.Equal("Turbo", Text(item + "Name"));
+		Assert.Equal("500", Text("Shop/Items/ScrollView/ShopItem(Clone)#6/Price"));
 		Go(item + "BuyBtn");
-		Assert.Equal(0, Data.UsersInfo.Gold);
+		Assert.Equal(200, Data.UsersInfo.Gold);
 		Assert.Equal("1", Text(item + "Count"));
-		Assert.Equal(1, Data.ItemsInfo.Counts[5]);
+		Assert.Equal(1, Data.ItemsInfo.Counts[0]);
 		Go(item + "BuyBtn");
 		Assert.Equal("Not enough gold!", Prompt());
 		Assert.Equal("1", Text(item + "Count"));
@@ -81,18 +82,18 @@ public class ShopJobs
 	public void MallSellsGoldAndFuelForTrophiesOnTheTabTheStatusBarOpens()
 	{
 		Play.ToMenu();
-		Data.UsersInfo.Trophy = 120;
+		Data.UsersInfo.Trophy = 25;
 		Go("StateBar/Gold/Buy");
 		Assert.True(Shown("Mall/Gold"));
 		Assert.False(Shown("Mall/Oilcan"));
 		Go("Mall/Gold/Good(Clone)/BuyBtn");
-		Assert.Equal(70500, Data.UsersInfo.Gold);
+		Assert.Equal(2500, Data.UsersInfo.Gold);
 		Assert.Equal(20, Data.UsersInfo.Trophy);
 		Go("StateBar/Oilcan/Buy");
 		Assert.False(Shown("Mall/Gold"));
-		Go("Mall/Oilcan/Good(Clone)/BuyBtn");
+		Go("Mall/Oilcan/Good(Clone)#4/BuyBtn");
 		Assert.Equal(90, Data.UsersInfo.Oilcan);
-		Go("Mall/Oilcan/Good(Clone)/BuyBtn");
+		Go("Mall/Oilcan/Good(Clone)#4/BuyBtn");
 		Assert.Equal("Not enough trophies!", Prompt());
 		Assert.Equal(90, Data.UsersInfo.Oilcan);
 		Assert.Equal(0, Data.UsersInfo.Trophy);

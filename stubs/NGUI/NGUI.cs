@@ -54,6 +54,7 @@ public class UISlider : MonoBehaviour
 public class UIPopupList : MonoBehaviour
 {
 	public List<EventDelegate> onChange = new List<EventDelegate>();
+	public List<string> items = new List<string>();
 	string current;
 
 	public string value
