@@ -311,12 +311,15 @@ public static class Scenes
 		if (name.StartsWith("Mountain"))
 		{
 			Zone<RockAreaTrigger>(go.transform, "RockArea", new Vector3(24, 4, 10), new Vector3(0, 1, 25));
+			// Each hillside is a 45° slope from 48 up at x ±38 down to a ledge 24 up at x ±14.
 			foreach (int side in new[] { -1, 1 })
 			{
 				GameObject hill = go.transform.Find(side < 0 ? "HillLeft" : "HillRight").gameObject;
 				hill.tag = "HillSide";
 				hill.layer = Layer("Ground");
-				Box(hill, new Vector3(12, 20, 50), new Vector3(side * 30, 10, 25), false);
+				hill.transform.localPosition = new Vector3(side * 29.54f, 32.46f, 25);
+				hill.transform.rotation = Quaternion.Euler(0, 0, side * 45);
+				Box(hill, new Vector3(34, 10, 50), Vector3.zero, false);
 			}
 		}
 		return go;

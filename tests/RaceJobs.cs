@@ -143,14 +143,21 @@ public class RaceJobs
 		RoadManager.DestineLevel = LevelType.Mountain;
 		MoveTo(3710);
 		RunUntil(() => PoolManager.GetActiveObjects("Rock").Count > 0, 300);
-		Assert.Single(PoolManager.GetActiveObjects("Rock"));
+		GameObject rock = PoolManager.GetActiveObjects("Rock").Single();
 		Assert.Equal(3, RoadManager.Level);
 		Assert.Equal(LevelType.Mountain, RoadManager.Self.LevelCurrent);
 		Assert.False(Play.Shown(Main + "Buttons/Camera"));
-		int rocks = C.Stat.HitRock;
-		Put("Stone", P.x, 12);
-		Host.Run(30);
-		Assert.Equal(rocks + 1, C.Stat.HitRock);
+		Assert.Equal(30, System.Math.Abs(rock.transform.position.x));
+		RunUntil(() => rock.transform.position.y < 3, 300); // off the hillside onto the road
+		Assert.Equal(RoadManager.Ways[C.Way], rock.transform.position.x, 0);
+		Assert.True(rock.transform.position.z > P.z);
+		int avoided = C.Stat.AvoidRock, score = Me.score;
+		float z = rock.transform.position.z;
+		Host.Run(10);
+		Assert.True(rock.transform.position.z < z);
+		RunUntil(() => !rock.activeSelf, 300);
+		Assert.Equal(avoided + 1, C.Stat.AvoidRock); // it bounced over the car
+		Assert.True(Me.score >= score + 2000);
 		Assert.Empty(Engine.Errors);
 	}
 

@@ -1,8 +1,10 @@
 // Stand-in for the Unity engine (not Unity): plain physics. Each fixed step moves every Rigidbody
-// by its velocity (gravity and forces added, frozen axes held), then compares axis-aligned
-// BoxCollider bounds: pairs that begin or stop overlapping raise OnTriggerEnter/Exit (either
-// collider a trigger) or OnCollisionEnter/Exit, unless their layers were told to ignore each other.
-// There is no collision response beyond that.
+// by its velocity (gravity and forces added, frozen axes held), then compares BoxCollider boxes,
+// turned with their objects, on the boxes' own axes: pairs that begin or stop overlapping raise
+// OnTriggerEnter/Exit (either collider a trigger) or OnCollisionEnter/Exit, unless their layers were
+// told to ignore each other. A body with a Rigidbody and a solid collider that overlaps a solid
+// collider without one is put back out along the axis of least overlap and loses its velocity into
+// that collider; triggers and pairs of two moving bodies get no other response.
 using System;
 using System.Collections.Generic;
 
@@ -83,7 +85,13 @@ namespace UnityEngine
 			}
 		}
 
-		internal virtual Bounds WorldBounds { get { return new Bounds(transform.position, Vector3.zero); } }
+		/// <summary>The box in the world: its centre, its half sizes along its own axes and those axes.</summary>
+		internal virtual void WorldBox(out Vector3 centre, out Vector3 half, out Vector3[] axes)
+		{
+			centre = transform.position;
+			half = Vector3.zero;
+			axes = new[] { Vector3.right, Vector3.up, Vector3.forward };
+		}
 	}
 
 	public class BoxCollider : Collider
@@ -91,14 +99,13 @@ namespace UnityEngine
 		public Vector3 center;
 		public Vector3 size = Vector3.one;
 
-		internal override Bounds WorldBounds
+		internal override void WorldBox(out Vector3 centre, out Vector3 half, out Vector3[] axes)
 		{
-			get
-			{
-				Vector3 scale = transform.lossyScale;
-				Vector3 s = Vector3.Scale(scale, size);
-				return new Bounds(transform.position + Vector3.Scale(scale, center), new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)));
-			}
+			Quaternion r = transform.rotation;
+			Vector3 s = Vector3.Scale(transform.lossyScale, size) * 0.5f;
+			centre = transform.TransformPoint(center);
+			half = new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z));
+			axes = new[] { r * Vector3.right, r * Vector3.up, r * Vector3.forward };
 		}
 	}
 
@@ -108,12 +115,6 @@ namespace UnityEngine
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
 		public Vector3 min { get { return center - size * 0.5f; } }
 		public Vector3 max { get { return center + size * 0.5f; } }
-
-		public bool Intersects(Bounds b)
-		{
-			Vector3 a0 = min, a1 = max, b0 = b.min, b1 = b.max;
-			return a0.x < b1.x && b0.x < a1.x && a0.y < b1.y && b0.y < a1.y && a0.z < b1.z && b0.z < a1.z;
-		}
 	}
 
 	public class Collision
@@ -150,11 +151,60 @@ namespace UnityEngine
 
 		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored[layer1, layer2]; }
 
+		/// <summary>A collider's box this step, with the axis-aligned bounds around it.</summary>
 		struct Body
 		{
 			public Collider collider;
 			public Rigidbody rigidbody;
+			public Vector3 centre, half;
+			public Vector3[] axes;
 			public Bounds bounds;
+
+			public Body(Collider collider)
+			{
+				this.collider = collider;
+				rigidbody = collider.attachedRigidbody;
+				collider.WorldBox(out centre, out half, out axes);
+				bounds = new Bounds(centre, 2 * new Vector3(Reach(half, axes, Vector3.right), Reach(half, axes, Vector3.up), Reach(half, axes, Vector3.forward)));
+			}
+		}
+
+		/// <summary>How far a box reaches from its centre along a direction.</summary>
+		static float Reach(Vector3 half, Vector3[] axes, Vector3 l)
+		{
+			return half.x * Mathf.Abs(Vector3.Dot(axes[0], l)) + half.y * Mathf.Abs(Vector3.Dot(axes[1], l)) + half.z * Mathf.Abs(Vector3.Dot(axes[2], l));
+		}
+
+		/// <summary>Whether two boxes overlap on each of their axes; the least overlap is depth along
+		/// the axis that points from a to b.</summary>
+		static bool Overlap(Body a, Body b, out Vector3 axis, out float depth)
+		{
+			axis = Vector3.zero;
+			depth = float.MaxValue;
+			Vector3 d = b.centre - a.centre;
+			foreach (Vector3[] axes in new[] { a.axes, b.axes })
+				foreach (Vector3 l in axes)
+				{
+					float along = Vector3.Dot(d, l), overlap = Reach(a.half, a.axes, l) + Reach(b.half, b.axes, l) - Mathf.Abs(along);
+					if (overlap <= 0) return false;
+					if (overlap < depth)
+					{
+						depth = overlap;
+						axis = along < 0 ? -l : l;
+					}
+				}
+			return true;
+		}
+
+		/// <summary>Moves the body, where it is now, out of the wall along the axis of least overlap and
+		/// stops its velocity into the wall.</summary>
+		static void PushOut(Body body, Body wall)
+		{
+			Rigidbody rb = body.rigidbody;
+			if (rb.isKinematic || !Overlap(wall, new Body(body.collider), out Vector3 axis, out float depth)) return;
+			rb.transform.position += axis * depth;
+			float into = Vector3.Dot(rb.velocity, axis);
+			if (into < 0) rb.velocity -= axis * into;
 		}
 
 		internal static void Step(float dt)
@@ -172,7 +222,7 @@ namespace UnityEngine
 				}
 			}
 			foreach (Rigidbody rb in moving) rb.Move(dt);
-			List<Body> bodies = colliders.ConvertAll(col => new Body { collider = col, rigidbody = col.attachedRigidbody, bounds = col.WorldBounds });
+			List<Body> bodies = colliders.ConvertAll(col => new Body(col));
 			bodies.Sort((a, b) => a.bounds.min.z.CompareTo(b.bounds.min.z));
 			Dictionary<long, KeyValuePair<Collider, Collider>> now = new Dictionary<long, KeyValuePair<Collider, Collider>>();
 			for (int i = 0; i < bodies.Count; i++)
@@ -184,10 +234,13 @@ namespace UnityEngine
 					Body b = bodies[j];
 					if (a.rigidbody == null && b.rigidbody == null || a.rigidbody == b.rigidbody) continue;
 					if (ignored[a.collider.gameObject.layer, b.collider.gameObject.layer]) continue;
-					if (!a.bounds.Intersects(b.bounds)) continue;
+					if (!Overlap(a, b, out _, out _)) continue;
 					Collider first = a.collider.id < b.collider.id ? a.collider : b.collider;
 					Collider second = first == a.collider ? b.collider : a.collider;
 					now[((long)first.id << 32) | (uint)second.id] = new KeyValuePair<Collider, Collider>(first, second);
+					if (a.collider.isTrigger || b.collider.isTrigger || (a.rigidbody == null) == (b.rigidbody == null)) continue;
+					if (b.rigidbody != null) PushOut(b, a);
+					else PushOut(a, b);
 				}
 			}
 			Dictionary<long, KeyValuePair<Collider, Collider>> before = contacts;
