@@ -68,12 +68,15 @@ and a plain Name takes the first child of that name through which the rest of th
 		return null;
 	}
 
-	static UIEventListener Widget(string path)
+	/// <summary>The active object at the path; a missing one is reported as a missing what.</summary>
+	static GameObject Active(string path, string what)
 	{
 		GameObject go = Find(path);
-		if (go == null) throw new ArgumentException("no active widget at " + path);
-		return UIEventListener.Get(go);
+		if (go == null) throw new ArgumentException("no active " + what + " at " + path);
+		return go;
 	}
+
+	static UIEventListener Widget(string path) { return UIEventListener.Get(Active(path, "widget")); }
 
 	public static void Click(string path)
 	{
@@ -102,9 +105,7 @@ and a plain Name takes the first child of that name through which the rest of th
 
 	public static void Select(string path, string value)
 	{
-		GameObject go = Find(path);
-		if (go == null) throw new ArgumentException("no active widget at " + path);
-		UIPopupList list = go.GetComponent<UIPopupList>();
+		UIPopupList list = Active(path, "widget").GetComponent<UIPopupList>();
 		if (!list.items.Contains(value)) throw new ArgumentException("no item " + value + " in the list at " + path);
 		Engine.Guard(() => list.value = value);
 	}
@@ -158,8 +159,7 @@ and a plain Name takes the first child of that name through which the rest of th
 	/// <summary>The object's position and rotation (Euler angles) in the world.</summary>
 	public static string Where(string path)
 	{
-		GameObject go = Find(path);
-		if (go == null) throw new ArgumentException("no active object at " + path);
+		GameObject go = Active(path, "object");
 		return "position " + Xyz(go.transform.position) + " rotation " + Xyz(go.transform.eulerAngles);
 	}
 
