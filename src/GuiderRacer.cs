@@ -112,7 +112,8 @@ public class GuiderRacer : Guide {
 	}
 	
 	private void Step01(bool isPlay) {
-		if(isPlay == false) {
+		// Resuming after a pause raises GamePlay(true) again; only the first one starts the guide.
+		if(isPlay == false || Step > 0) {
 			return;
 		}
 		StepHandle(NextBtn, delegate(GameObject sender) {
