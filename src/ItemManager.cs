@@ -73,7 +73,7 @@ public class ItemManager : MonoBehaviour {
 		int count = itemInfo.IDs.Length;
 		for(int i=0; i<count; i++) {
 			int id = itemInfo.IDs[i];
-			for(int j=0; j<count; j++) {
+			for(int j=0; j<Items.Length; j++) {
 				Item item = Items[j];
 				if(id == item.ID) {
 					item.count = itemInfo.Counts[i];
