@@ -33,8 +33,10 @@ public abstract class State : MonoBehaviour
 			{
 				endState();
 				player.states.Remove(this);
-				// The short destroy delay leaves endState's work to finish first.
+				// The short destroy delay leaves endState's work to finish first; disabling stops Update
+				// from ending the state again meanwhile.
 				Destroy(this,0.1f);
+				enabled = false;
 			}
 		}
 	}
