@@ -90,9 +90,10 @@ public class RacerManager : MonoBehaviour
     public static BuyResult BuyRacer(int id)
     {
         RacerData racer = GetRacer(id, Racers);
-        BuyResult result = null;
+        BuyResult result = new BuyResult();
         Data.UserInfo u = Data.UsersInfo;
-        // Lock, Prepare and None cars are bought with trophies, UnLock cars with coins.
+        // Lock, Prepare and None cars are bought with trophies, UnLock cars with coins; an Own car
+        // keeps the empty result and is not bought again.
         if (racer.State == RacerData.RacerState.Lock || racer.State == RacerData.RacerState.Prepare || racer.State == RacerData.RacerState.None)
         {
             result = CostToken(racer.Token);
