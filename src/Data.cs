@@ -75,6 +75,8 @@ public class Data {
 		public void Synchronize ( Task[] tasks ) {
 			for ( int i=0, len = tasks.Length; i < len; i++ ) {
 				Task t = tasks[i];
+				// An empty slot keeps its saved entry.
+				if ( t == null ) continue;
 				IDs[i] = t.ID;
 				Counts[i] = t.count;
 				Recs[i] = t.isReceive;

@@ -332,7 +332,7 @@ public class TaskManager : MonoBehaviour
         for (int i = 0; i < TaskCount; i++)
         {
             Task task = TasksExc[i];
-            if (task.isFinish)
+            if (task != null && task.isFinish)
             {
                 for (int j = 0, len = TasksAll.Length; j < len; j++)
                 {
@@ -351,8 +351,8 @@ public class TaskManager : MonoBehaviour
 
         for (int i = 0; i < TaskCount; i++)
         {
-            // Only unfinished slots are replaced; finished but unclaimed tasks are kept.
-            if (TasksExc[i].isFinish) continue;
+            // Only unfinished or empty slots are replaced; finished but unclaimed tasks are kept.
+            if (TasksExc[i] != null && TasksExc[i].isFinish) continue;
 
             while (flagType.Contains(type) || flag.Contains(index))
             {
@@ -364,6 +364,8 @@ public class TaskManager : MonoBehaviour
             flagType.Add(type);
             TasksExc[i] = TasksAll[index];
             TasksExc[i].count = 0;
+            TasksExc[i].isFinish = false;
+            TasksExc[i].isReceive = false;
         }
 
         // Writes the new IDs and progress back into the save object.
@@ -420,7 +422,7 @@ public class TaskManager : MonoBehaviour
         for (int i = 0, len = tasks.Length; i < len; i++)
         {
             Task task = tasks[i];
-            if (!task.isFinish && task.recordMode == RecordMode.Once)
+            if (task != null && !task.isFinish && task.recordMode == RecordMode.Once)
             {
                 task.count = 0;
             }
@@ -442,7 +444,7 @@ public class TaskManager : MonoBehaviour
         for (int i = 0; i < tasks.Length; i++)
         {
             Task task = tasks[i];
-            if (task.ID == id && task.isFinish && !task.isReceive)
+            if (task != null && task.ID == id && task.isFinish && !task.isReceive)
             {
                 Reward reward = task.reward;
                 Data.UserInfo user = Data.UsersInfo;
@@ -523,7 +525,7 @@ public class TaskManager : MonoBehaviour
         for (int i = 0; i < tasks.Length; i++)
         {
             task = tasks[i];
-            if (task.isFinish && !task.isReceive)
+            if (task != null && task.isFinish && !task.isReceive)
             {
                 return true;
             }

@@ -149,7 +149,7 @@ public class TaskUI
 		for (int i=0; i<tasks.Length; i++)
 		{
 			Task task = tasks[i];
-			if (task.isFinish && !task.isReceive)
+			if (task != null && task.isFinish && !task.isReceive)
 			{
 				index ++;
 				UIs[index].ShowUI(task);
@@ -158,7 +158,7 @@ public class TaskUI
 		for (int i=0; i<tasks.Length; i++)
 		{
 			Task task = tasks[i];
-			if (!task.isFinish)
+			if (task != null && !task.isFinish)
 			{
 				index ++;
 				UIs[index].ShowUI(task);
@@ -167,7 +167,7 @@ public class TaskUI
 		for (int i=0; i<tasks.Length; i++)
 		{
 			Task task = tasks[i];
-			if (task.isFinish && task.isReceive)
+			if (task != null && task.isFinish && task.isReceive)
 			{
 				index ++;
 				UIs[index].ShowUI(task);
