@@ -253,7 +253,8 @@ public class Car:MonoBehaviour
 		/// </summary>
 		IEnumerator RecoverAngle()
 		{
-				// The delta is read once and reused for every frame in the loop.
+				// The delta is read again after each frame, so a start from a physics step turns at the
+				// same rate.
 				float DeltaTime=Time.deltaTime;		
 				float rorate = 60;
 				float euler = mTran.rotation.eulerAngles.y;
@@ -279,6 +280,7 @@ public class Car:MonoBehaviour
 								mTran.Rotate(0, rorate*DeltaTime, 0, Space.World);
 
 						yield return new WaitForEndOfFrame();
+						DeltaTime=Time.deltaTime;
 						euler = mTran.rotation.eulerAngles.y;
 				}
 		}
