@@ -260,8 +260,14 @@ public class MenuJobs
 		Buy(null);
 		Click("Buttons/Back");
 		Host.Key(KeyCode.Menu);
+		// A save that still lists an item the table no longer has: the others keep their counts.
+		Data.ItemInfo items = Data.ItemsInfo;
+		items.IDs = items.IDs.Concat(new[] { 99 }).Reverse().ToArray();
+		items.Counts = items.Counts.Select(c => 3).Concat(new[] { 1 }).Reverse().ToArray();
+		Data.SaveData();
 
 		Restart();
+		Assert.All(ItemManager.Items, i => Assert.Equal(3, i.count));
 		Assert.False(Shown("SignIn"));
 		Assert.Equal("700", Text("StateBar/Gold/Count"));
 		Assert.Equal("3", Text("StateBar/Trophy/Count"));

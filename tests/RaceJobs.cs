@@ -379,6 +379,11 @@ public class RaceJobs
 			Host.Run(1);
 			Assert.Equal(step.StartsWith("Left") ? 1 : 2, C.WayNext);
 			Assert.Equal(!step.StartsWith("Jump"), C.standGround);
+			if (!step.StartsWith("Welcome")) continue;
+			// Pausing and continuing mid-guide goes on with the next step, not the welcome.
+			Host.Click(Main + "Buttons/Pause");
+			Host.Click(Main + "Menu/MenuBtn/Continue");
+			Host.Run(250);
 		}
 		Assert.False(Play.Shown(Guide));
 		Assert.False(global::Guide.isGuide);
@@ -498,6 +503,12 @@ public class RaceJobs
 		Assert.False(Me.IsTriggerBomb());
 		Assert.Equal(0, Me.bumperCount);
 		Assert.False(Me.Bumper.activeSelf);
+		// An expired state ends once: a magnet taken before the old one is destroyed stays on.
+		Give(typeof(MagnetState), 0.05f);
+		Host.Run(4);
+		Give(typeof(MagnetState));
+		Host.Run(4);
+		Assert.True(Me.Magnet.activeSelf);
 		Assert.Empty(Engine.Errors);
 		// The bumper is used up by the bomb it absorbed, so the next bomb goes off.
 		Assert.True(Me.IsTriggerBomb());

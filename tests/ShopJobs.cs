@@ -299,6 +299,9 @@ public class ShopJobs
 		Assert.True(RacerManager.BuyRacer(3).isBuy);
 		Assert.Equal(RacerData.RacerState.Own, viper.State);
 		Assert.Equal(0, u.Trophy);
+		u.Trophy = 60;
+		Assert.False(RacerManager.BuyRacer(3).isBuy);
+		Assert.Equal(60, u.Trophy);
 	}
 
 	[Fact]
@@ -345,15 +348,34 @@ public class ShopJobs
 		Task claimed = d[0], finished = d[1];
 		claimed.isFinish = claimed.isReceive = finished.isFinish = true;
 		finished.count = finished.total;
+		// Pool tasks claimed in an earlier draw start over when a refresh picks them again.
+		foreach (Task t in TaskManager.TasksDayAll.Except(d)) t.isFinish = t.isReceive = true;
 		for (int i = 0; i < 10; i++)
 		{
 			TaskManager.FreshTask(Data.TaskDayInfo, TaskManager.TasksDayAll, d);
 			Assert.Same(claimed, d[0]);
 			Assert.Same(finished, d[1]);
 			Assert.Equal(finished.total, finished.count);
+			Assert.All(d.Skip(2), t => Assert.False(t.isFinish || t.isReceive));
 			Assert.Equal(6, d.Select(t => t.taskType).Distinct().Count());
 			Assert.Equal(d.Select(t => t.ID), Data.TaskDayInfo.IDs);
 		}
+
+		// A saved daily ID the pool no longer has leaves an empty slot, which the menu, a race's
+		// reset, the save and the task screen pass over and a refresh fills.
+		d[0].ID = 299;
+		Data.SaveData();
+		Play.Start(1, true);
+		Host.Run(140);
+		d = TaskManager.TasksDay;
+		Assert.Null(d[0]);
+		TaskManager.ResetTasks();
+		Data.SaveData();
+		Go("Rank/Buttons/Task");
+		Assert.True(Shown("Task/Items/Day"));
+		TaskManager.FreshTask(Data.TaskDayInfo, TaskManager.TasksDayAll, d);
+		Assert.NotNull(d[0]);
+		Assert.Empty(Engine.Errors);
 	}
 
 	static AudioSource[] Sounds() { return Host.Find("AudioManager").GetComponentsInChildren<AudioSource>(); }
