@@ -21,14 +21,9 @@ public class Barricade : Task
     }
     public override bool equal(Task task)
     {
-        bool flag = false;
         // Avoid and Hit events count toward separate goals, so the method must match as well as
         // the type.
-        if (taskType == task.taskType && method == ((Barricade)task).method)
-        {
-            flag = true;
-        }
-        return flag;
+        return taskType == task.taskType && method == ((Barricade)task).method;
     }
     public override bool finish(Task task)
     {

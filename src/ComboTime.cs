@@ -20,12 +20,7 @@ public class ComboTime : Task
     }
     public override bool equal(Task task)
     {
-        bool flag = false;
-        if (taskType == task.taskType && isContinuous == ((ComboTime)task).isContinuous)
-        {
-            flag = true;
-        }
-        return flag;
+        return taskType == task.taskType && isContinuous == ((ComboTime)task).isContinuous;
     }
     public override bool finish(Task task)
     {

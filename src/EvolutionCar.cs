@@ -23,14 +23,9 @@ public class EvolutionCar : Task
 
     public override bool equal(Task task)
     {
-        bool flag = false;
-        if (taskType == task.taskType)
-        {
-            // The goal's own Class decides the filter; an event's class is compared only when the
-            // goal names one.
-            if (Class == RacerClass.Null || Class == ((EvolutionCar)task).Class) flag = true;
-        }
-        return flag;
+        // The goal's own Class decides the filter; an event's class is compared only when the
+        // goal names one.
+        return taskType == task.taskType && (Class == RacerClass.Null || Class == ((EvolutionCar)task).Class);
     }
     public override bool finish(Task task)
     {

@@ -37,7 +37,7 @@ public class ItemCollect : Task
     }
     public override bool equal(Task task)
     {
-        bool flag = false;
+        bool match = false;
         if (taskType == task.taskType)
         {
             ItemCollect t = (ItemCollect)task;
@@ -45,10 +45,10 @@ public class ItemCollect : Task
             // alike.
             if (mode == t.mode && item.GetType() == t.item.GetType())
             {
-                flag = true;
+                match = true;
             }
         }
-        return flag;
+        return match;
     }
     public override bool finish(Task task)
     {

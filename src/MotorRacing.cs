@@ -31,15 +31,15 @@ public class MotorRacing : Task
 
     public override bool equal(Task task)
     {
-        bool flag = false;
+        bool match = false;
         if (taskType == task.taskType)
         {
             MotorRacing t = (MotorRacing)task;
             // An event matches when it reaches at least the goal's speed and lasts at least its
             // duration.
-            if (t.Speed >= Speed && t.During >= During) flag = true;
+            if (t.Speed >= Speed && t.During >= During) match = true;
         }
-        return flag;
+        return match;
     }
     public override bool finish(Task task)
     {

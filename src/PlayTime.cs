@@ -13,12 +13,7 @@ public class PlayTime : Task
 
     public override bool equal(Task task)
     {
-        bool flag = false;
-        if (taskType == task.taskType)
-        {
-            flag = true;
-        }
-        return flag;
+        return taskType == task.taskType;
     }
 
     public override bool finish(Task task)

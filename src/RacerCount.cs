@@ -23,14 +23,8 @@ public class RacerCount : Task
     }
     public override bool equal(Task task)
     {
-        bool flag = false;
-        if (taskType == task.taskType)
-        {
-            // Only the goal's class filters; an unrestricted goal accepts every purchase event.
-            if (Class == RacerClass.Null || Class == ((RacerCount)task).Class)
-                flag = true;
-        }
-        return flag;
+        // Only the goal's class filters; an unrestricted goal accepts every purchase event.
+        return taskType == task.taskType && (Class == RacerClass.Null || Class == ((RacerCount)task).Class);
     }
     public override bool finish(Task task)
     {

@@ -20,13 +20,8 @@ public class RockFall : Task
     }
     public override bool equal(Task task)
     {
-        bool flag = false;
         // The method must match so that hitting a rock does not advance an avoid goal.
-        if (taskType == task.taskType && method == ((RockFall)task).method)
-        {
-            flag = true;
-        }
-        return flag;
+        return taskType == task.taskType && method == ((RockFall)task).method;
     }
     public override bool finish(Task task)
     {

@@ -14,12 +14,7 @@ public class Victory : Task
     }
     public override bool equal(Task task)
     {
-        bool flag = false;
-        if (taskType == task.taskType)
-        {
-            flag = true;
-        }
-        return flag;
+        return taskType == task.taskType;
     }
     public override bool finish(Task task)
     {
