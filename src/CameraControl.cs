@@ -26,9 +26,9 @@ public class CameraControl : MonoBehaviour{
 	public static CameraMode RockAreaMode;
 
 	void Start() {
-		this.mTran = base.transform;
-		this.target = GameObject.FindGameObjectWithTag("Player").transform;
-		Modes = this.InitModes();
+		mTran = transform;
+		target = GameObject.FindGameObjectWithTag("Player").transform;
+		Modes = InitModes();
 		// This mode is not in Modes, so cycling never reaches it; only
 		// ChangeCameraMode(CameraMode) applies it.
 		RockAreaMode = new CameraMode(8, 18, new int[] { 12, 16, 32 });
@@ -45,12 +45,9 @@ public class CameraControl : MonoBehaviour{
 
 	private CameraMode[] InitModes() {
 		Modes = new CameraMode[3];
-		CameraMode mode1 = new CameraMode(10, 32, new int[] { 10, 14, 28 });
-		CameraMode mode2 = new CameraMode(5, 27, new int[] { 8, 12, 24 });
-		CameraMode mode3 = new CameraMode(13, 28, new int[] { 14, 20, 40 });
-		Modes[0] = mode1;
-		Modes[1] = mode2;
-		Modes[2] = mode3;
+		Modes[0] = new CameraMode(10, 32, new int[] { 10, 14, 28 });
+		Modes[1] = new CameraMode(5, 27, new int[] { 8, 12, 24 });
+		Modes[2] = new CameraMode(13, 28, new int[] { 14, 20, 40 });
 		return Modes;
 	}
 

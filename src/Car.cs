@@ -10,18 +10,18 @@ public class Car:MonoBehaviour
 		//统一发送吃道具爆炸事件
 		public static ExplodeEvent	ExplodeEvent;
 
-		public UnityEngine.Transform	mTran;
-		protected   UnityEngine.Rigidbody  	rigid;
-		protected   UnityEngine.GameObject	obj;
-		public   UnityEngine.BoxCollider coll;
+		public Transform	mTran;
+		protected   Rigidbody  	rigid;
+		protected   GameObject	obj;
+		public   BoxCollider coll;
 
 		protected   Animator	anim;
 		protected   Player		player;
 		protected   PlayerControl	control;
 		protected   Racer		racer;
-		protected   UnityEngine.Transform	playTran;
-		protected   UnityEngine.Transform	cameraTran;
-		protected   UnityEngine.GameObject	Shadow;
+		protected   Transform	playTran;
+		protected   Transform	cameraTran;
+		protected   GameObject	Shadow;
 
 		public		Action MainAction;	//车辆的主要动作
 		public   	Action ViceAction;	//汽车的次要动作，一般是转弯

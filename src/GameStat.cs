@@ -50,11 +50,11 @@ public class GameStat{
 			if (combo > ComboSingle)
 				ComboSingle = combo;
 		};
-		Item.ItemEvent += new ItemEvent(this.AddItem);
+		Item.ItemEvent += AddItem;
 		BarricadeTrigger.AvoidEvent += delegate(GameObject sender) {
 			AvoidBarr++;
 		};
-		RockTrigger.AvoidRockEvent += delegate(Transform tran, int msg) {
+		RockTrigger.AvoidRockEvent += delegate(Transform sender, int score) {
 			AvoidRock++;
 		};
 		// HighSpeed and LimitTime come from the first MotorRacing task only. With no such task

@@ -767,7 +767,7 @@ public class GameUI
 			yield return new WaitForEndOfFrame ();
 		}
 
-		ChanllengeNoticeObj.gameObject.SetActive (false);
+		ChanllengeNoticeObj.SetActive (false);
 	}
 
 	/// <summary>

@@ -710,7 +710,7 @@ public class PlayerControl : MonoBehaviour
         }
         else if (!isExec && MainAction == Action.SpeedUp)
         {
-            MainAction = Action.Run; ;
+            MainAction = Action.Run;
         }
     }
     /// <summary>

@@ -91,7 +91,6 @@ public class RacerManager : MonoBehaviour
     {
         RacerData racer = GetRacer(id, Racers);
         BuyResult result = new BuyResult();
-        Data.UserInfo u = Data.UsersInfo;
         // Lock, Prepare and None cars are bought with trophies, UnLock cars with coins; an Own car
         // keeps the empty result and is not bought again.
         if (racer.State == RacerData.RacerState.Lock || racer.State == RacerData.RacerState.Prepare || racer.State == RacerData.RacerState.None)
@@ -139,7 +138,6 @@ public class RacerManager : MonoBehaviour
         // above stops first.
         RacerData.LvData lvData = racer.Lvs[lv + 1];
 
-        Data.UserInfo u = Data.UsersInfo;
         // A positive token price takes precedence and the gold price is then ignored.
         if (lvData.token > 0)
         {
@@ -170,8 +168,6 @@ public class RacerManager : MonoBehaviour
     public static BuyResult EvolutionRacer(RacerData racer)
     {
         BuyResult result = null;
-
-        Data.UserInfo u = Data.UsersInfo;
 
         if (racer.TokenEvo > 0)
         {

@@ -624,10 +624,8 @@ public class ResourceManager : MonoBehaviour
     /// </summary>
     public static GameObject GetRacer(string key)
     {
-        GameObject result = null;
         string[] keyValue = key.Split('-');
-        result = Racers[int.Parse(keyValue[0]) - 1];
-        return result;
+        return Racers[int.Parse(keyValue[0]) - 1];
     }
 
     /// <summary>
@@ -665,13 +663,12 @@ public class ResourceManager : MonoBehaviour
     //==============================================
     static GameObject RandomSportCar()
     {
-        GameObject result;
-        result = SportCarObj[Random.Range(0, SportCarObj.Length)];
-        SportCar sync = result.GetComponent<SportCar>();
-        while (!sync.isUse || sync.Class > RacerPoint.currentRacer.Class)
+        GameObject result = SportCarObj[Random.Range(0, SportCarObj.Length)];
+        SportCar sportCar = result.GetComponent<SportCar>();
+        while (!sportCar.isUse || sportCar.Class > RacerPoint.currentRacer.Class)
         {
             result = SportCarObj[Random.Range(0, SportCarObj.Length)];
-            sync = result.GetComponent<SportCar>();
+            sportCar = result.GetComponent<SportCar>();
         }
         return result;
     }

@@ -959,13 +959,11 @@ public class RoadManager:MonoBehaviour
 	{
 		// Fraction of the current section the player has covered; Level is at least 1, so Level-1
 		// is valid.
-		float value=0f;
 		float line=Levels[Level];
 		int last=Levels[Level-1];
 		float dis=playerTran.position.z-last;
 		line-=last;
-		value=dis/line;
-		return value;
+		return dis/line;
 	}
 
 	/// <summary>

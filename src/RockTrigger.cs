@@ -117,7 +117,7 @@ public class RockTrigger : MonoBehaviour
                     rigid.AddForce(new Vector3(x, y, 0), ForceMode.Acceleration);
                 }
             }
-            else if (!isLeft)
+            else
             {
                 if (mTran.position.x > TargetX)
                 {
@@ -216,7 +216,6 @@ public class RockTrigger : MonoBehaviour
     private int GetXSpeed()
     {
         var speedIndex = Mathf.Abs(TargetWay - Way) - 1;
-        var speed = isLeft ? -XSpeeds[speedIndex] : XSpeeds[speedIndex];
-        return speed;
+        return isLeft ? -XSpeeds[speedIndex] : XSpeeds[speedIndex];
     }
 }

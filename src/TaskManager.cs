@@ -227,7 +227,6 @@ public class TaskManager : MonoBehaviour
             task.count = taskInfo.Counts[i];
             task.isFinish = task.count >= task.total;
             task.isReceive = taskInfo.Recs[i];
-            TasksRacer[i] = task;
         }
         Logger.INFO("赛车任务>>加载");
 
@@ -514,10 +513,7 @@ public class TaskManager : MonoBehaviour
     public static bool AwardNotice()
     {
         // Stops at the first list holding an unclaimed reward.
-        bool flag = CheckTask(TasksDay);
-        if (!flag) flag = CheckTask(TasksWeek);
-        if (!flag) flag = CheckTask(Tasks);
-        return flag;
+        return CheckTask(TasksDay) || CheckTask(TasksWeek) || CheckTask(Tasks);
     }
     public static bool CheckTask(Task[] tasks)
     {
