@@ -25,7 +25,7 @@ public class MotorRacing : Task
         this.MPH = s;
         // Converts the configured figure by dividing by 3.6; for example 100 becomes 27 after
         // truncation.
-        this.Speed = (int)(MPH / 3.6f);
+        this.Speed = (int)(MPH / MathD.Hour);
         this.During = d;
     }
 

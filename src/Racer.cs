@@ -74,11 +74,11 @@ public class Racer : MonoBehaviour
 		Self = this;
 		Model=transform.Find("Racer/Bone001/Car").gameObject;
 		Light=transform.Find("Racer/Bone001/Light");
-		acceleration=UpSpeed/3.6f;
+		acceleration=UpSpeed/MathD.Hour;
 		speedup=acceleration*SpeedUp;
 		dash=acceleration*Dash;
 		mad=acceleration*Mad;
-		maxSpeed=TopSpeed/3.6f;
+		maxSpeed=TopSpeed/MathD.Hour;
 		limitSpeed=maxSpeed*Limit;
 		// Fuel is kept as seconds of driving. For example, Oil 10 gives 22 s.
 		maxTime=Oil*OilRatio;

@@ -56,10 +56,10 @@ public class SportCar : Car
 				// Entry speed is 1.4 times the player's maxSpeed, so Racer.Init must run before
 				// this.
 				enterSpeed=racer.maxSpeed*EnterRatio;
-				maxSpeed=TopSpeed/3.6f;
+				maxSpeed=TopSpeed/MathD.Hour;
 				limitSpeed=maxSpeed*LimitRatio;
 				speed=enterSpeed;
-				acceleration=UpSpeed/3.6f;
+				acceleration=UpSpeed/MathD.Hour;
 				dashSpeed=acceleration*DashRatio;
 				lifeTime=Life;
 				InitWay();

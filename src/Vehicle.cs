@@ -27,7 +27,7 @@ public class Vehicle : Car
 		if (!isInit)
 		{
 				InitComponent();
-				acceleration = speed / 3.6F;
+				acceleration = speed / MathD.Hour;
 				hitSpeed = acceleration * 3;
 		}
 		mTran.position = new Vector3(RoadManager.Ways[way], 0.1F , distance);
