@@ -137,16 +137,16 @@ public class GameStat{
 	/// items of that type only raise the stored item's count and are not kept.
 	/// </summary>
 	public void AddItem(Item item, Item.ItemType type){
-		bool has = false;
+		bool found = false;
 		for (int i = 0; i < Items.Count; ++i) {
-			Item ite = Items[i];
-			if (ite.GetType() == item.GetType()) {
-				ite.times++;
-				has = true;
+			Item stored = Items[i];
+			if (stored.GetType() == item.GetType()) {
+				stored.times++;
+				found = true;
 				break;
 			}
 		}
-		if (!has) {
+		if (!found) {
 			item.times = 1;
 			Items.Add(item);
 		}

@@ -87,15 +87,15 @@ public class MagnetTrigger : MonoBehaviour
         /// </summary>
         public bool Replace(Transform tr)
         {
-            bool flag = false;
+            bool taken = false;
             if (Tran == null)
             {
                 Tran = tr;
                 Velocity = 1;
                 tr.GetComponent<FollowCamera>().Active();
-                flag = true;
+                taken = true;
             }
-            return flag;
+            return taken;
         }
     }
 }

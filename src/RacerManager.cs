@@ -70,11 +70,11 @@ public class RacerManager : MonoBehaviour
         // catalogue match leaves its slot null.
         for (int i = 0; i < length; i++)
         {
-            int idIndex = info.IDs[i];
+            int savedId = info.IDs[i];
             for (int j = 0; j < RacerAll.Length; j++)
             {
                 RacerData racer = RacerAll[j];
-                if (idIndex == racer.ID)
+                if (savedId == racer.ID)
                 {
                     racer.State = (RacerData.RacerState)info.States[i];
                     racer.SetLvStr(info.Lvs[i]);

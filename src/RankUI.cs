@@ -89,13 +89,11 @@ public class RankUI
 		
 		for (int i=0, length=Ranks.Length; i<length; i++)
 		{
-			// This local shadows the UI field inside the loop; the Find for "RankReward" after the
-			// loop uses the field again.
-			GameObject UI = UnityEngine.Object.Instantiate(ResourceManager.RankItem) as GameObject;
-			UI.transform.parent = ScrollView;
-			UI.transform.localScale = new Vector3(1, 1, 1);
-			UI.transform.localPosition = new Vector3(0, InitY-i*Height, 0);
-			RankItems[i] = new RankItem(UI);
+			GameObject row = UnityEngine.Object.Instantiate(ResourceManager.RankItem) as GameObject;
+			row.transform.parent = ScrollView;
+			row.transform.localScale = new Vector3(1, 1, 1);
+			row.transform.localPosition = new Vector3(0, InitY-i*Height, 0);
+			RankItems[i] = new RankItem(row);
 			// Positions are 1-based, so the first three rows get the medal sprites "Rank1" to
 			// "Rank3".
 			RankItems[i].ShowUI(i+1, Ranks[i]);

@@ -393,12 +393,12 @@ public class ResourceManager : MonoBehaviour
     static AudioClip[] LoadSound(string path)
     {
         Object[] Os = Resources.LoadAll(path);
-        AudioClip[] GOs = new AudioClip[Os.Length];
+        AudioClip[] clips = new AudioClip[Os.Length];
         for (int i = 0, L = Os.Length; i < L; i++)
         {
-            GOs[i] = Os[i] as AudioClip;
+            clips[i] = Os[i] as AudioClip;
         }
-        return GOs;
+        return clips;
     }
     /// <summary>
     /// key - value
@@ -506,58 +506,58 @@ public class ResourceManager : MonoBehaviour
         string[] keyValue = key.Split('_');
         if (keyValue.Length == 2)
         {
-            string a1 = keyValue[0];
+            string scenery = keyValue[0];
             // A value of 0 or below gives a negative index. It throws only when an array is
             // actually indexed, which happens only for a recognised scenery name.
-            int a2 = int.Parse(keyValue[1]) - 1;
-            switch (a1)
+            int index = int.Parse(keyValue[1]) - 1;
+            switch (scenery)
             {
                 case "Tunnel1":
-                    result = Tunnel[a2];
+                    result = Tunnel[index];
                     break;
                 case "Tunnel2":
-                    result = Tunnel2[a2];
+                    result = Tunnel2[index];
                     break;
                 case "Coast":
-                    result = Coast[a2];
+                    result = Coast[index];
                     break;
                 case "Beach":
-                    result = Beach[a2];
+                    result = Beach[index];
                     break;
                 case "Desert":
-                    result = Desert[a2];
+                    result = Desert[index];
                     break;
                 case "Mountain":
-                    result = Mountain[a2];
+                    result = Mountain[index];
                     break;
                 case "Bridge":
-                    result = Bridge[a2];
+                    result = Bridge[index];
                     break;
                 case "Neve":
-                    result = Neve[a2];
+                    result = Neve[index];
                     break;
                 case "City":
-                    result = City[a2];
+                    result = City[index];
                     break;
                 case "Valley":
-                    result = Valley[a2];
+                    result = Valley[index];
                     break;
                 case "Subsea":
-                    result = Subsea[a2];
+                    result = Subsea[index];
                     break;
             }
             // The Vice names are never cases in the first switch, so at most one of the two
             // switches assigns the result.
-            switch (a1)
+            switch (scenery)
             {
                 case "ValleyVice":
-                    result = ValleyVice[a2];
+                    result = ValleyVice[index];
                     break;
                 case "CoastVice":
-                    result = CoastVice[a2];
+                    result = CoastVice[index];
                     break;
                 case "BeachVice":
-                    result = BeachVice[a2];
+                    result = BeachVice[index];
                     break;
             }
         }

@@ -56,10 +56,10 @@ public class RockTrigger : MonoBehaviour
             follow = GetComponent<FollowCamera>();
         }
         // Picks a random side, left or right of the road at 30 units.
-        var x = -1;
+        var side = -1;
         if (Random.Range(0, 2) == 1)
-            x = 1;
-        mTran.position = new Vector3(x * AxisX, 50, line + Distance);
+            side = 1;
+        mTran.position = new Vector3(side * AxisX, 50, line + Distance);
         mTran.rotation = Quaternion.identity;
 
         // Aims at the lane the player is moving into.

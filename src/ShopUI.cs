@@ -30,12 +30,12 @@ public class ShopUI {
 			// than the last one.
 			Item item = Items[i];
 			
-			GameObject UI = UnityEngine.Object.Instantiate(ResourceManager.ShopItem) as GameObject;
-			UI.transform.parent = ScrollView;
-			UI.transform.localScale = new Vector3(1, 1, 1);
-			UI.transform.localPosition = new Vector3(0, InitY-i*Height, 0);
+			GameObject row = UnityEngine.Object.Instantiate(ResourceManager.ShopItem) as GameObject;
+			row.transform.parent = ScrollView;
+			row.transform.localScale = new Vector3(1, 1, 1);
+			row.transform.localPosition = new Vector3(0, InitY-i*Height, 0);
 			
-			Transform ItemUI = UI.transform;
+			Transform ItemUI = row.transform;
 			ItemsCount[i] = ItemUI.Find("Count").GetComponent<UILabel>();
 			ItemsCount[i].text = item.count.ToString();
 			ItemUI.Find("ItemIcon").GetComponent<UISprite>().spriteName = item.itemName;

@@ -90,33 +90,33 @@ public class StateUI
 	
 	private void AddtionGold()
 	{
-		float num = GoldNum;
-		float num2 = UserInfo.Gold;
+		float shown = GoldNum;
+		float target = UserInfo.Gold;
 		// At 60 fps each step covers about 1/6 of the gap; without the snap below the value would
 		// only approach the target.
-		num = Mathf.Lerp(num, num2, AdditionStep*Time.deltaTime);
+		shown = Mathf.Lerp(shown, target, AdditionStep*Time.deltaTime);
 		// Once a step is within 2 of the current value, the counter jumps straight to the target.
-		if (MathD.isEqual(GoldNum, num, 2))
+		if (MathD.isEqual(GoldNum, shown, 2))
 		{
-			num = num2;
+			shown = target;
 		}
 		
-		GoldNum = (int)num;
-		Gold.text = ((int)num).ToString();
+		GoldNum = (int)shown;
+		Gold.text = GoldNum.ToString();
 	}
 	
 	private void AddtionTrophy()
 	{
-		float num = TrophyNum;
-		float num2 = UserInfo.Trophy;
-		num = Mathf.Lerp(num, num2, AdditionStep*Time.deltaTime);
-		if (MathD.isEqual(TrophyNum, num, 2))
+		float shown = TrophyNum;
+		float target = UserInfo.Trophy;
+		shown = Mathf.Lerp(shown, target, AdditionStep*Time.deltaTime);
+		if (MathD.isEqual(TrophyNum, shown, 2))
 		{
-			num = num2;
+			shown = target;
 		}
 		
-		TrophyNum = (int)num;
-		Trophy.text = ((int)num).ToString();
+		TrophyNum = (int)shown;
+		Trophy.text = TrophyNum.ToString();
 	}
 	
 	private void CountDown(object sender, EventArgs args) 

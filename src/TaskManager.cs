@@ -280,97 +280,97 @@ public class TaskManager : MonoBehaviour
     /// 随机取任务
     /// </summary>
     /// <param name="key">任务信息键值</param>
-    /// <param name="TasksAll">随机目标数组</param>
-    /// <param name="TasksExc">随机任务存放</param>
+    /// <param name="pool">随机目标数组</param>
+    /// <param name="picked">随机任务存放</param>
     /// <returns>任务信息类</returns>
-    private static Data.TaskInfo RandowTask(string key, Task[] TasksAll, Task[] TasksExc)
+    private static Data.TaskInfo RandowTask(string key, Task[] pool, Task[] picked)
     {
         // Draws TaskCount tasks with distinct indices and distinct task types by retrying random
         // picks.
-        List<int> flag = new List<int>();
-        List<TaskType> flagType = new List<TaskType>();
-        int max = TasksAll.Length;
+        List<int> usedIndexes = new List<int>();
+        List<TaskType> usedTypes = new List<TaskType>();
+        int max = pool.Length;
         int index = UnityEngine.Random.Range(0, max);
-        TaskType type = TasksAll[index].taskType;
+        TaskType type = pool[index].taskType;
 
         // The loop spins forever if the pool has fewer than TaskCount different task types.
         for (int i = 0; i < TaskCount; i++)
         {
-            while (flagType.Contains(type) || flag.Contains(index))
+            while (usedTypes.Contains(type) || usedIndexes.Contains(index))
             {
                 index = UnityEngine.Random.Range(0, max);
-                type = TasksAll[index].taskType;
+                type = pool[index].taskType;
             }
 
-            flag.Add(index);
-            flagType.Add(type);
-            Task task = TasksAll[index];
+            usedIndexes.Add(index);
+            usedTypes.Add(type);
+            Task task = pool[index];
             // Pool objects are shared, so resetting them also wipes progress on those entries in
             // the pool.
             task.count = 0;
             task.isFinish = false;
             task.isReceive = false;
-            TasksExc[i] = task;
+            picked[i] = task;
         }
 
         // The key stores the deadline, which gives the set its expiry.
-        return new Data.TaskInfo(key, TasksExc);
+        return new Data.TaskInfo(key, picked);
     }
     /// <summary>
     /// 刷新任务
     /// </summary>
     /// <param name="taskInfo">保存数据对象</param>
-    /// <param name="TasksAll">需要刷新的随机任务</param>
-    /// <param name="TasksExc">刷新结果任务</param>
-    public static void FreshTask(Data.TaskInfo taskInfo, Task[] TasksAll, Task[] TasksExc)
+    /// <param name="pool">需要刷新的随机任务</param>
+    /// <param name="picked">刷新结果任务</param>
+    public static void FreshTask(Data.TaskInfo taskInfo, Task[] pool, Task[] picked)
     {
         // Finished tasks, claimed or not, stay, and their indices and types are reserved so
         // replacements never duplicate them.
-        List<int> flag = new List<int>();
-        List<TaskType> flagType = new List<TaskType>();
+        List<int> usedIndexes = new List<int>();
+        List<TaskType> usedTypes = new List<TaskType>();
         for (int i = 0; i < TaskCount; i++)
         {
-            Task task = TasksExc[i];
+            Task task = picked[i];
             if (task != null && task.isFinish)
             {
-                for (int j = 0, len = TasksAll.Length; j < len; j++)
+                for (int j = 0, len = pool.Length; j < len; j++)
                 {
-                    if (TasksAll[j].ID == task.ID)
+                    if (pool[j].ID == task.ID)
                     {
-                        flag.Add(j);
-                        flagType.Add(task.taskType);
+                        usedIndexes.Add(j);
+                        usedTypes.Add(task.taskType);
                     }
                 }
             }
         }
 
-        int max = TasksAll.Length;
+        int max = pool.Length;
         int index = UnityEngine.Random.Range(0, max);
-        TaskType type = TasksAll[index].taskType;
+        TaskType type = pool[index].taskType;
 
         for (int i = 0; i < TaskCount; i++)
         {
             // Only unfinished or empty slots are replaced; finished but unclaimed tasks are kept.
-            if (TasksExc[i] != null && TasksExc[i].isFinish) continue;
+            if (picked[i] != null && picked[i].isFinish) continue;
 
-            while (flagType.Contains(type) || flag.Contains(index))
+            while (usedTypes.Contains(type) || usedIndexes.Contains(index))
             {
                 index = UnityEngine.Random.Range(0, max);
-                type = TasksAll[index].taskType;
+                type = pool[index].taskType;
             }
 
-            flag.Add(index);
-            flagType.Add(type);
-            TasksExc[i] = TasksAll[index];
-            TasksExc[i].count = 0;
-            TasksExc[i].isFinish = false;
-            TasksExc[i].isReceive = false;
+            usedIndexes.Add(index);
+            usedTypes.Add(type);
+            picked[i] = pool[index];
+            picked[i].count = 0;
+            picked[i].isFinish = false;
+            picked[i].isReceive = false;
         }
 
         // Writes the new IDs and progress back into the save object.
-        taskInfo.Synchronize(TasksExc);
+        taskInfo.Synchronize(picked);
 
-        Logger.INFO("任务刷新 [" + flag.Count + "] 个");
+        Logger.INFO("任务刷新 [" + usedIndexes.Count + "] 个");
     }
     /// <summary>
     /// 通知所有任务
@@ -438,7 +438,7 @@ public class TaskManager : MonoBehaviour
     {
         // Pays out only a finished, unclaimed task with the given ID, and stops at the first
         // match.
-        bool flag = false;
+        bool accepted = false;
 
         for (int i = 0; i < tasks.Length; i++)
         {
@@ -466,7 +466,7 @@ public class TaskManager : MonoBehaviour
                 }
 
                 task.isReceive = true;
-                flag = true;
+                accepted = true;
 
                 // Only achievements chain: the claimed link is replaced in place by its successor,
                 // if there is one.
@@ -480,7 +480,7 @@ public class TaskManager : MonoBehaviour
             }
         }
 
-        return flag;
+        return accepted;
     }
     /// <summary>
     /// Progress carries over to the next link except for speed goals and Once tasks, which restart

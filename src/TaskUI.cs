@@ -123,17 +123,17 @@ public class TaskUI
 		AudioManager.Play(ResourceManager.SU_Swipe);
 	}
 	
-	private void InitTaskPanel(Task[] tasks, GameObject TaskUI, Transform ScrollView, TaskItemUI[] UIs)
+	private void InitTaskPanel(Task[] tasks, GameObject rowPrefab, Transform ScrollView, TaskItemUI[] UIs)
 	{
 		for (int i=0; i<tasks.Length; i++)
 		{
-			GameObject UI = UnityEngine.Object.Instantiate(TaskUI) as GameObject;
-			UI.transform.parent = ScrollView;
-			UI.transform.localScale = new Vector3(1, 1, 1);
-			UI.transform.localPosition = new Vector3(0, InitY-i*Height, 0);
+			GameObject row = UnityEngine.Object.Instantiate(rowPrefab) as GameObject;
+			row.transform.parent = ScrollView;
+			row.transform.localScale = new Vector3(1, 1, 1);
+			row.transform.localPosition = new Vector3(0, InitY-i*Height, 0);
 			// The row index only sets its position; SortTaskList then decides which task each row
 			// shows.
-			UIs[i] = new TaskItemUI(UI, tasks, i, this, UIs);
+			UIs[i] = new TaskItemUI(row, tasks, i, this, UIs);
 		}
 		SortTaskList(tasks, UIs);
 	}

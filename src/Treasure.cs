@@ -88,24 +88,24 @@ public class Treasure : MonoBehaviour
         }
     }
 
-    private IEnumerator Drop(Transform mTran)
+    private IEnumerator Drop(Transform prize)
     {
         float delta = 0;
         // Rises 6 units at 10 units/s (about 0.6 s), then falls until it reaches y 0.
-        float YHeigh = mTran.position.y + Heigh;
-        while (mTran.position.y < YHeigh)
+        float YHeigh = prize.position.y + Heigh;
+        while (prize.position.y < YHeigh)
         {
             delta = Time.deltaTime;
             // The spin is only about world up, so the local Translate along y stays vertical.
-            mTran.Rotate(Vector3.up * RotateSpeed * delta, Space.World);
-            mTran.Translate((new Vector3(0, YSpeed, 0) * delta));
+            prize.Rotate(Vector3.up * RotateSpeed * delta, Space.World);
+            prize.Translate((new Vector3(0, YSpeed, 0) * delta));
             yield return new WaitForEndOfFrame();
         }
-        while (mTran.position.y > 0)
+        while (prize.position.y > 0)
         {
             delta = Time.deltaTime;
-            mTran.Rotate(Vector3.up * RotateSpeed * delta, Space.World);
-            mTran.Translate((new Vector3(0, -YSpeed, 0) * delta));
+            prize.Rotate(Vector3.up * RotateSpeed * delta, Space.World);
+            prize.Translate((new Vector3(0, -YSpeed, 0) * delta));
             yield return new WaitForEndOfFrame();
         }
     }
