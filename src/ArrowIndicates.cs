@@ -6,7 +6,7 @@ using UnityEngine;
 public class ArrowIndicates : MonoBehaviour 
 {
 	public AnimationCurve FloatCurve = 
-	new AnimationCurve(new Keyframe(0, 4), new Keyframe(1, 8));
+	new AnimationCurve(new Keyframe(0, DownHeight), new Keyframe(During, UpHeight));
 	
 	private Transform mTran;
 	private Transform Target;

@@ -304,7 +304,7 @@ public class Data {
 		userInfo.Sound = true;
 		userInfo.BGM = true;
 		userInfo.Shadow = false;
-		userInfo.Language = 2;
+		userInfo.Language = (int)Internation.Language.English;
 		userInfo.IsFirst = true;
 		data._UsersInfo = userInfo;
 		

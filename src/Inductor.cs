@@ -25,7 +25,7 @@ public class Inductor : Item {
 	}
 	
 	protected override void UsedItem() {
-		ComboTrigger.ComboDistance = (int)(10 * (distance / 100F + 1));
+		ComboTrigger.ComboDistance = (int)(ComboTrigger.DefaultDistance * (distance / 100F + 1));
 		Logger.INFO("自动道具：感应器");
 	}
 }

@@ -50,7 +50,7 @@ public class ItemManager : MonoBehaviour {
 		// These are reset before Auto items add to them, so a ScoreAddition adds its bonus from
 		// zero each race.
 		ScoreCoeff = GoldCoeff = 0;
-		ComboTrigger.ComboDistance = 10;
+		ComboTrigger.ComboDistance = ComboTrigger.DefaultDistance;
 		if(Application.loadedLevelName == "Racer") {
 			AutoUseItem();
 		}

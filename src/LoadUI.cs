@@ -43,7 +43,7 @@ public class LoadUI : MonoBehaviour
             if(displayProgress % 10 == 0)
                 PreLoad(displayProgress);
             yield return new WaitForEndOfFrame();
-            if (displayProgress >= 100)
+            if (displayProgress >= Progress)
             {
                 break;
             }

@@ -16,6 +16,7 @@ public class PlayerControl : MonoBehaviour
     private const int RotationOffset = 5;
     private const int MinDis = 5;
     private const int ScoreRun = 20;
+    private const int ScoreCombo = 100;
     private const float PreTime = 1f;
     private const float HitCold = 0.8f;
     private const float BlockDamp = 0.7f;
@@ -253,7 +254,7 @@ public class PlayerControl : MonoBehaviour
             }
         }
         // Pitch rises linearly with speed, e.g. speed 50 gives pitch 0.5.
-        MotorSound.pitch = speed / 100;
+        MotorSound.pitch = speed / PitchSpeed;
     }
     /// <summary>
     /// 动作冷却
@@ -736,7 +737,7 @@ public class PlayerControl : MonoBehaviour
                 AudioManager.Play(ResourceManager.SI_Turbo);
                 comboTime = ComboDruing;
                 comboCount++;
-                player.score += comboCount * PitchSpeed;
+                player.score += comboCount * ScoreCombo;
                 isDash = true;
             }
         }
@@ -970,8 +971,9 @@ public class PlayerControl : MonoBehaviour
     private void LeftTurn()
     {
         float euler = mTran.rotation.eulerAngles.y;
-        // The yaw window differs from RightTurn's: left tilt stops near 345, about 15 degrees.
-        if (euler < 15 || euler > 350)
+        // Left tilt stops near 350, about 10 degrees; a right tilt of up to 15 degrees still turns
+        // back. RightTurn mirrors this.
+        if (euler < RightAngle + RotationOffset || euler > LeftAngle)
         {
             mTran.Rotate(0, -Rorate * FixedTime, 0, Space.World);
         }
@@ -1010,7 +1012,7 @@ public class PlayerControl : MonoBehaviour
     private void RightTurn()
     {
         float euler = mTran.rotation.eulerAngles.y;
-        if (euler < 10 || euler > 345)
+        if (euler < RightAngle || euler > LeftAngle - RotationOffset)
         {
             mTran.Rotate(0, Rorate * FixedTime, 0, Space.World);
         }

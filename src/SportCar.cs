@@ -270,7 +270,7 @@ public class SportCar : Car
 		
 		void Win()
 		{
-			RoadManager.RacingChange=100;
+			RoadManager.RacingChange=RoadManager.RacingInitChanage;
 			RoadManager.isRacing=false;
 				CancelInvoke("CheckDistance");
 				if(isGame&&LeaveEvent!=null)
@@ -283,7 +283,7 @@ public class SportCar : Car
 		
 		void Lose()
 		{
-		RoadManager.RacingChange=100;
+		RoadManager.RacingChange=RoadManager.RacingInitChanage;
 		RoadManager.isRacing=false;
 
 				CancelInvoke("CheckDistance");
