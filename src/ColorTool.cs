@@ -16,11 +16,8 @@ public class ColorTool
     public static Color Orange = Convert(255, 111, 0);
 
 
-    /// <summary>
-    /// The second and third parameters are named b and g but are passed as green and blue.
-    /// </summary>
-    public static Color Convert(int r, int b, int g)
+    public static Color Convert(int r, int g, int b)
     {
-        return new Color(r / Max, b / Max, g / Max);
+        return new Color(r / Max, g / Max, b / Max);
     }
 }
