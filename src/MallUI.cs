@@ -54,7 +54,7 @@ public class MallUI
 	public void ShowTab(string tabName)
 	{
 		tabUI.ChoiseTab(tabName);
-		UIControl.UIC.SetLayout("Mall");
+		UIControl.UIC.SetLayout(UIControl.UILayout.Mall);
 	}
 	
 	private void BuyGood(Goods good, UIAnimation anim)

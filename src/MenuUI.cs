@@ -46,21 +46,21 @@ public class MenuUI : MonoBehaviour
 		GameObject BackBtn = mTran.Find("Main/Buttons/Back").gameObject;
 		RaceStartBtn = mTran.Find("Main/Buttons/RaceStart").gameObject;
 		UIEventListener.Get(BackBtn).onClick = (o) => BackUILayout();
-		UIEventListener.Get(ShopBtn).onClick = (o) => UIC.SetLayout("Shop");
+		UIEventListener.Get(ShopBtn).onClick = (o) => UIC.SetLayout(UIControl.UILayout.Shop);
 		UIEventListener.Get(AttributeBtn).onClick = (o) =>
 		{
-			UIC.SetLayout("Attribute");
+			UIC.SetLayout(UIControl.UILayout.Attribute);
 			CallBackEnter();
 		};
 		UIEventListener.Get(RaceStartBtn).onClick = (o) => StartRace();
-		UIC.SetLayout("Rank");
+		UIC.SetLayout(UIControl.UILayout.Rank);
 		
 		// Restart is a static flag set before returning here, so the menu opens on the Shop once
 		// and then clears it.
 		if(UIControl.Restart)
 		{
 			UIControl.Restart = false;
-			UIC.SetLayout("Shop");
+			UIC.SetLayout(UIControl.UILayout.Shop);
 		}
 	}
 
@@ -93,7 +93,7 @@ public class MenuUI : MonoBehaviour
 		string before = UIC.BackLastLayout();
 		
 		// Backing from Shop to Attribute during a tryout keeps the tryout racer as the chosen one.
-		if(RacerPoint.TryoutID != 0 && current == "Shop" && before == "Attribute")
+		if(RacerPoint.TryoutID != 0 && current == UIControl.UILayout.Shop && before == UIControl.UILayout.Attribute)
 		{
 			Data.RacersInfo.ID = RacerPoint.TryoutID;	//Restore Chosen
 			RacerPoint.TryoutID = 0;

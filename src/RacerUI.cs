@@ -317,7 +317,7 @@ public class RacerUI
 
         UIEventListener.Get(RefitBtn).onClick = delegate(GameObject sender)
         {
-            UIControl.UIC.SetLayout("CarLvUp");
+            UIControl.UIC.SetLayout(UIControl.UILayout.CarLvUp);
         };
 
         // The first car slides in from the left. The exit is skipped here because RacerModel is
@@ -567,7 +567,7 @@ public class RacerUI
             else
             {
                 // The refit button stays hidden while the upgrade layout is already open.
-                if (UIControl.UIC.Layout != "CarLvUp")
+                if (UIControl.UIC.Layout != UIControl.UILayout.CarLvUp)
                 {
                     RefitBtn.SetActive(true);
                 }
@@ -650,7 +650,7 @@ public class RacerUI
         RacerPoint.TryoutID = racerData.ID;
         Data.RacersInfo.ID = RacerID;
         LockPanel(false);
-        UIControl.UIC.SetLayout("Shop");
+        UIControl.UIC.SetLayout(UIControl.UILayout.Shop);
     }
 
     void LockPanel(bool isShow)

@@ -44,17 +44,17 @@ public class RankUI
 		
 		UIEventListener.Get(BtnTask).onClick = delegate (GameObject sender) 
 		{
-			UIControl.UIC.SetLayout("Task");
+			UIControl.UIC.SetLayout(UIControl.UILayout.Task);
 		};
 		
 		UIEventListener.Get(BtnRefit).onClick = delegate (GameObject sender) 
 		{
-			UIControl.UIC.SetLayout("CarLvUp");
+			UIControl.UIC.SetLayout(UIControl.UILayout.CarLvUp);
 		};
 		
 		UIEventListener.Get(BtnMall).onClick = delegate (GameObject sender) 
 		{
-			UIControl.UIC.SetLayout("Mall");
+			UIControl.UIC.SetLayout(UIControl.UILayout.Mall);
 		};
 		
 		UIEventListener.Get(BtnSetting).onClick = delegate (GameObject sender) 
