@@ -16,10 +16,6 @@ public class ArrowIndicates : MonoBehaviour
 	private const int UpHeight = 8;
 	private const int DownHeight = 4;
 	private Car car;
-
-	public ArrowIndicates() 
-	{
-	}
 	
 	public void Init(Transform target)
 	{

@@ -14,7 +14,7 @@ public class CameraControl : MonoBehaviour{
     public bool AxisYFollow = true;
 	public bool isScale;
 
-	public enum DistanceMode : int {
+	public enum DistanceMode {
 		Near,
 		Normal,
 		Far

@@ -89,8 +89,7 @@ public class Data {
 		/// shorter list drops the trailing entries.
 		/// </summary>
 		public void Update ( Task[] tasks ) {
-			int len;
-			len = this.IDs.Length;
+			int len = this.IDs.Length;
 			int len2 = tasks.Length;
 			int[] ids = new int[len2];
 			int[] counts = new int[len2];
@@ -159,8 +158,7 @@ public class Data {
 		/// Same merge as TaskInfo.Update; appended racers get a Condition of 0.
 		/// </summary>
 		public void Update ( RacerData[] racers ) {
-			int len;
-			len = this.IDs.Length;
+			int len = this.IDs.Length;
 			int len2 = racers.Length;
 			int[] ids = new int[len2];
 			int[] states = new int[len2];

@@ -1,5 +1,5 @@
 public class Goods {
-	public enum GoodType : int {
+	public enum GoodType {
 		Gold = 1,
 		Oilcan,
 		Trophy

@@ -13,7 +13,7 @@ public abstract class Item : MonoBehaviour{
 	/// The values are distinct powers of two so they can be OR-ed; Propeller's PickUp | Manual
 	/// equals 3 and matches none of the single values.
 	/// </summary>
-	public enum ItemType : int {
+	public enum ItemType {
 		PickUp = 1,     // 可拾取道具
 		Manual = 2,     // 手动道具
 		Auto   = 4      // 自动道具(游戏开始时无条件生效)

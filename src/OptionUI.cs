@@ -43,7 +43,7 @@ public class OptionUI
 		// Subscribed after setting the value so the initial assignment does not raise the reset
 		// prompt.
 		popupList.value = Internation.GetLanguage();
-		EventDelegate.Add(popupList.onChange, new EventDelegate.Callback(LanguageChange));
+		EventDelegate.Add(popupList.onChange, LanguageChange);
 		
 		LanguageTemp = (Internation.Language)Data.UsersInfo.Language;
 		LanguageIcon = UI.Find("Language/Option/Icon").GetComponent<UISprite>();

@@ -1,6 +1,6 @@
 namespace AnimationOrTween
 {
-	public enum Direction : int
+	public enum Direction
 	{
 		/// <summary>
 		/// Values are the signs -1, 0 and 1, so a direction can multiply a step.

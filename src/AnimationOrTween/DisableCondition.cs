@@ -4,7 +4,7 @@ namespace AnimationOrTween
 	/// What to do when the tween finishes.
 	/// </summary>
 
-	public enum DisableCondition : int
+	public enum DisableCondition
 	{
 		/// <summary>
 		/// Tween will never be disabled.

@@ -4,7 +4,7 @@ namespace AnimationOrTween
 	/// What to do if the tween is set to "!enabled".
 	/// </summary>
 
-	public enum EnableCondition : int
+	public enum EnableCondition
 	{
 		/// <summary>
 		/// Values are fixed explicitly, so renaming members leaves stored numbers unchanged.
