@@ -11,9 +11,9 @@ public class LoadUI : MonoBehaviour
         Bar     = transform.Find("Main/LoadProgress/Bar").GetComponent<UISprite>();
         Label   = transform.Find("Main/LoadProgress/Progress").GetComponent<UILabel>();
 
-        // Clears cached data so the menu reloads it from scratch.
         AndroidAPI.Invoke("ShowHomeAds");
 
+        // Clears cached data so the menu reloads it from scratch.
         TaskManager.Clear();
 
         RacerManager.RacerAll = null;

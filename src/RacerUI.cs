@@ -375,14 +375,14 @@ public class RacerUI
     {
         // The yaw is read before the old model is deactivated, so the replacement can continue at
         // the same angle.
-        float Ruler = RacerModel.transform.eulerAngles.y;
+        float yaw = RacerModel.transform.eulerAngles.y;
         RacerModel.SetActive(false);
 
         racerData = RacerManager.GetRacer(Data.RacersInfo.ID);
         RacerModel = PoolManager.GetObject(racerData.ID + "+" + racerData.Name);
 
         RacerModel.transform.position = Center.position;
-        RacerModel.transform.rotation = Quaternion.Euler(0, Ruler, 0);
+        RacerModel.transform.rotation = Quaternion.Euler(0, yaw, 0);
         RacerModel.SetActive(true);
         
         DisplayCamera.Target = RacerModel.transform;

@@ -27,13 +27,13 @@ public class RankRule {
 	public Reward Reward;
 
 	/// <summary>
-	/// bb and offset are ints, so this constructor only ever gives Base and Offset whole-number
-	/// values.
+	/// baseValue and offset are ints, so this constructor only ever gives Base and Offset
+	/// whole-number values.
 	/// </summary>
-	public RankRule(int order, int score, int bb, int offset, string itemName, int count) {
+	public RankRule(int order, int score, int baseValue, int offset, string itemName, int count) {
 		Order = order;
 		Score = score;
-		Base = bb;
+		Base = baseValue;
 		Offset = offset;
 		Reward = new Reward(itemName, count);
 	}

@@ -234,9 +234,9 @@ public class StatsUI
 			if(RankManager.UpdateRank(Score))
 			{
 				int newRank = RankManager.GetRank();
-				RankPlayer until = RankManager.Ranks[newRank];
+				RankPlayer entry = RankManager.Ranks[newRank];
 				// Rank indices are zero-based, shown one-based.
-				PlayerItem.Show(until, oldRank + 1, newRank + 1);
+				PlayerItem.Show(entry, oldRank + 1, newRank + 1);
 				UIController.Show(RankTween);
 				// RankCount on MainUI is called by name when the rank tween finishes.
 				RankTween.onFinished.Add(new EventDelegate(mainUI, "RankCount"));
