@@ -554,11 +554,11 @@ public class RoadManager:MonoBehaviour
 
 			roadIndex=Ways[Random.Range(0,5)];
 
-			int xPos=initLine+Random.Range(0,2)*10;
+			int zPos=initLine+Random.Range(0,2)*10;
 			for(int i=0;i<GoldCount;i++)
 			{
 				GameObject go=PoolManager.GetObject("Gold");
-				go.transform.position=new Vector3(roadIndex,1,xPos+i*5);
+				go.transform.position=new Vector3(roadIndex,1,zPos+i*5);
 				go.transform.rotation=Quaternion.Euler(0,0,0);
 				go.SetActive(true);
 			}
@@ -661,8 +661,8 @@ public class RoadManager:MonoBehaviour
 
 			SportCarCold=SportCarTime;
 
-			GameObject go2=PoolManager.GetObject("ArrowIndicates");
-			go2.GetComponent<ArrowIndicates>().Init(go.transform);
+			GameObject arrow=PoolManager.GetObject("ArrowIndicates");
+			arrow.GetComponent<ArrowIndicates>().Init(go.transform);
 		}else
 		{
 			RacingChange--;
@@ -799,11 +799,11 @@ public class RoadManager:MonoBehaviour
 			
 			roadIndex=Ways[RandomRoad()];
 			
-			int xPos=initLine+10;
+			int zPos=initLine+10;
 			for(int i=0;i<GoldCount;i++)
 			{
 				GameObject go=PoolManager.GetObject("Gold");
-				go.transform.position=new Vector3(roadIndex,1,xPos+i*5);
+				go.transform.position=new Vector3(roadIndex,1,zPos+i*5);
 				go.transform.rotation=Quaternion.Euler(0,0,0);
 				go.SetActive(true);
 			}
@@ -876,17 +876,17 @@ public class RoadManager:MonoBehaviour
 
 	int RandomRoad()
 	{
-		System.Collections.Generic.List<int> ps=new System.Collections.Generic.List<int>();
+		System.Collections.Generic.List<int> litLanes=new System.Collections.Generic.List<int>();
 		for(int i=0;i<5;i++)
 		{
 			if(Roads[i])
 			{
-				ps.Add(i);
+				litLanes.Add(i);
 			}
 		}
 		
 		// Assumes at least one lit lane, which the snakes ensure in the desert.
-		return ps[Random.Range(0,ps.Count)];
+		return litLanes[Random.Range(0,litLanes.Count)];
 	}
 
 	void GenerateIceBlock(int initLine)
