@@ -242,7 +242,7 @@ public class TaskUI
 		{
 			Description.text = task.description;
 			// A total of zero gives NaN or infinity here.
-			Progress.fillAmount = (float)task.count / (float)task.total;
+			Progress.fillAmount = (float)task.count / task.total;
 			ProgressNum.text = task.count + "/" + task.total;
 			if (!task.isFinish)
 			{
